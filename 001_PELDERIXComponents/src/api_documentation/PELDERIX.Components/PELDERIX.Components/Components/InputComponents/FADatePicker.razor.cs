@@ -1,0 +1,26 @@
+using PELDERIX.Components.Utilities;
+using System.Threading.Tasks;
+
+namespace PELDERIX.Components;
+
+public class FADatePicker : MudBlazor.MudDatePicker
+{
+    [Microsoft.AspNetCore.Components.Parameter]
+    public FAVariant StyleVariant { get; set; }
+
+    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
+    {
+        builder.OpenElement(0, "div");
+        base.BuildRenderTree(builder);
+        builder.CloseElement();
+    }
+
+    public override Task SetParametersAsync(Microsoft.AspNetCore.Components.ParameterView parameters)
+    {
+        base.Editable = true;
+        base.Class = StyleVariant is null ? "" : StyleVariant.Name;
+        base.DateFormat = base.DateFormat is null ? "dd/MM/yyyy" : base.DateFormat;
+
+        return base.SetParametersAsync(parameters);
+    }
+}

@@ -1,0 +1,21 @@
+using PELDERIX.ClientServices.Web.Client.Components.Clients.FinancialsFixedFee.Create.Model;
+using PELDERIX.Library.Validation;
+
+namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientServices.FinancialsFixedFee.Create
+{
+	public class CreateFinancialsFixedFeeValidator : AbstractFormValidator<CreateFinancialsFixedFee.Request>
+	{
+		public CreateFinancialsFixedFeeValidator()
+		{
+			RuleFor(x => x.Year)
+				.NotEmpty()
+				.WithMessage("Please enter a year.")
+				.Must(x => x.ToString().Length == 4)
+				.WithMessage("Please enter a 4 digit year.");
+
+			RuleFor(x => x.FixedFee)
+				.NotEmpty()
+				.WithMessage("Please enter a fixed fee.");
+		}
+	}
+}

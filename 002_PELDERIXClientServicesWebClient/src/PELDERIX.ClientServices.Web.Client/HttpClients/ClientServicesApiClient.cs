@@ -1,0 +1,13 @@
+namespace PELDERIX.ClientServices.Web.Client.HttpClients
+{
+    public class AuthClient : FAHttpClientWrapper
+    {
+        public AuthClient(HttpClient httpClient)
+            : base(httpClient)
+        {
+
+        }
+
+        public HttpClient HttpClient { get; }
+    }
+}
