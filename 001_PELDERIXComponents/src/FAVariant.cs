@@ -1,3 +1,5 @@
+using PELDERIX.Library.Abstracts;
+
 namespace PELDERIX.Components.Utilities;
 
 public class FAVariant : Enumeration

@@ -17,7 +17,7 @@ public class FAPickList<T> : MudPicker<T>
     public T Item
     {
         get { return _value; }
-        set { SetItemAsync(value).AndForget(); }
+        set { SetItemAsync(value).CatchAndLog(); }
     }
 
     [Parameter]
@@ -69,7 +69,7 @@ public class FAPickList<T> : MudPicker<T>
         if (updateValue)
         {
             Converter.GetError = false; // forget earlier state
-            await SetTextAsync(displayText ?? Converter.Set(_value), updateValue: false);
+            await SetTextAsync(displayText ?? Converter.Set(_value), false);
         }
         await ItemChanged.InvokeAsync(_value);
         await BeginValidateAsync();
@@ -80,7 +80,7 @@ public class FAPickList<T> : MudPicker<T>
     public async Task SetValueAndTextAsync(T value, string displayText)
     {
         await SetItemAsync(value, displayText);
-        Close();
+        await CloseAsync();
     }
 
     protected override RenderFragment PickerContent => builder =>
@@ -108,7 +108,7 @@ public class FAPickList<T> : MudPicker<T>
                 toolbarBuilder.AddComponentParameter(9, "Style", "color: white; right: 4px; position: absolute;");
                 toolbarBuilder.AddComponentParameter(10, "aria-label", "close");
                 toolbarBuilder.AddComponentParameter(11, "Icon", Icons.Material.Filled.Close);
-                toolbarBuilder.AddComponentParameter(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Close()));
+                toolbarBuilder.AddComponentParameter(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => CloseAsync()));
                 toolbarBuilder.AddComponentParameter(13, "class", "mud-button-close");
                 toolbarBuilder.CloseComponent();
             }));

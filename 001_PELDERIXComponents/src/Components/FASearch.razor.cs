@@ -10,8 +10,11 @@ namespace PELDERIX.Components
 		[Parameter]
 		public FAVariant StyleVariant { get; set; }
 
+		/// <summary>
+		/// The search text; callers give no T, so it is inferred from this
+		/// </summary>
 		[Parameter]
-        public string Search { get; set; }
+        public T Search { get; set; }
 
         private string Classes { get; set; }
 
@@ -26,7 +29,7 @@ namespace PELDERIX.Components
 			builder.OpenElement(0, "div");
 			builder.OpenComponent<MudTextField<string>>(1);
 			builder.AddComponentParameter(2, "Class", Classes);
-			builder.AddComponentParameter(3, "Value", Search);
+			builder.AddComponentParameter(3, "Value", Search?.ToString());
 			builder.AddComponentParameter(4, "Placeholder", Placeholder);
 			builder.AddComponentParameter(5, "ValueChanged", EventCallback.Factory.Create<string>(this, OnValueChanged));
 			builder.AddComponentParameter(6, "Label", "Search");
@@ -40,10 +43,10 @@ namespace PELDERIX.Components
 
         private async Task OnValueChanged(string value)
 		{
-			if (Search != value)
+			if (Search?.ToString() != value)
 			{
-                Search = value;
-                await SearchChanged.InvokeAsync(Search);
+                Search = (T)(object)value;
+                await SearchChanged.InvokeAsync(value);
 			}
 
 			if (!String.IsNullOrEmpty(value))

@@ -28,9 +28,9 @@ namespace PELDERIX.Components
 
             FilesChanged = FilesChangedEventCallback;
 
-            if (ButtonTemplate == null)
+            if (ActivatorContent == null)
             {
-                ButtonTemplate = UploadButton;
+                ActivatorContent = UploadButton;
             }
 
             if (IsDragDrop)
@@ -42,16 +42,14 @@ namespace PELDERIX.Components
             }
         }
 
-        private RenderFragment UploadButton(FileUploadButtonTemplateContext<IBrowserFile> context) => builder =>
+        private RenderFragment UploadButton => builder =>
         {
             builder.OpenElement(0, "span");
             builder.OpenComponent<MudButton>(1);
-            builder.AddComponentParameter(2, "HtmlTag", "label");
             builder.AddComponentParameter(3, "Class", "is-fullwidth");
             builder.AddComponentParameter(4, "Variant", Variant.Filled);
             builder.AddComponentParameter(5, "Color", Colour);
             builder.AddComponentParameter(6, "StartIcon", "<g><rect fill=\"none\" height=\"24\" width=\"24\"/></g><g><path d=\"M5,20h14v-2H5V20z M5,10h4v6h6v-6h4l-7-7L5,10z\"/></g>");
-            builder.AddComponentParameter(7, "for", context);
             builder.AddComponentParameter(8, "ChildContent", (RenderFragment)(content => content.AddContent(0, LinkText)));
             builder.CloseComponent();
             builder.CloseElement();

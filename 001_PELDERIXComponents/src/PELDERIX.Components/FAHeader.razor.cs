@@ -33,7 +33,7 @@ public class FAHeader : ComponentBase
         builder.OpenComponent<MudAppBar>(0);
         builder.AddComponentParameter(1, "Fixed", false);
         builder.AddComponentParameter(2, "Elevation", 0);
-        builder.AddComponentParameter(3, "DisableGutters", true);
+        builder.AddComponentParameter(3, "Gutters", false);
         builder.AddComponentParameter(4, "Style", "height: 100px");
         builder.AddComponentParameter(5, "ChildContent", (RenderFragment)(appBar =>
         {

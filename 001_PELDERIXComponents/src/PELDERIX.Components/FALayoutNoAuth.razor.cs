@@ -100,13 +100,16 @@ public class FALayoutNoAuth : LayoutComponentBase
         builder.AddComponentParameter(6, "FullWidth", (bool?)true);
         builder.AddComponentParameter(7, "MaxWidth", (MaxWidth?)MaxWidth.Small);
         builder.AddComponentParameter(8, "CloseButton", (bool?)true);
-        builder.AddComponentParameter(9, "DisableBackdropClick", (bool?)true);
+        builder.AddComponentParameter(9, "BackdropClick", (bool?)false);
         builder.AddComponentParameter(10, "NoHeader", (bool?)false);
         builder.AddComponentParameter(11, "Position", (DialogPosition?)DialogPosition.Center);
         builder.AddComponentParameter(12, "CloseOnEscapeKey", (bool?)false);
         builder.CloseComponent();
 
         builder.OpenComponent<MudSnackbarProvider>(14);
+        builder.CloseComponent();
+
+        builder.OpenComponent<MudPopoverProvider>(15);
         builder.CloseComponent();
 
         builder.OpenComponent<MudLayout>(16);

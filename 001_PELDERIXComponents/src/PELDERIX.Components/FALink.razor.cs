@@ -10,6 +10,11 @@ public class FALink : MudLink
     public string Icon { get; set; }
     [Parameter]
     public string LinkText { get; set; }
+    /// <summary>
+    /// The link's colour by name, e.g. "Color.Secondary"
+    /// </summary>
+    [Parameter]
+    public string? Colour { get; set; }
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
@@ -23,6 +28,11 @@ public class FALink : MudLink
     protected override async Task OnInitializedAsync()
     {
         await base.OnInitializedAsync();
+
+        if (Enum.TryParse<Color>(Colour?.Replace("Color.", ""), out var colour))
+        {
+            Color = colour;
+        }
 
         var linkText = (RenderFragment)(builder =>
         {

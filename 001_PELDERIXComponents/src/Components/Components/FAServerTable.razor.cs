@@ -5,10 +5,154 @@ using MudBlazorFix;
 
 namespace PELDERIX.Components;
 
-public partial class FAServerTable<TItem>
+public partial class FAServerTable<T>
 {
-    private MudBlazor.MudTable<TItem> table = null!;
+    private MudBlazor.MudTable<T> table = null!;
     private List<string>? properties;
+
+    /// <summary>
+    /// Carried on to MudTable ServerData: loads a page of data from the server
+    /// </summary>
+    [Parameter]
+    public Func<TableState, Task<TableData<T>>>? ServerData { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable HeaderContent
+    /// </summary>
+    [Parameter]
+    public RenderFragment? HeaderContent { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable RowTemplate
+    /// </summary>
+    [Parameter]
+    public RenderFragment<T>? RowTemplate { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable RowEditingTemplate
+    /// </summary>
+    [Parameter]
+    public RenderFragment<T>? RowEditingTemplate { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable FooterContent
+    /// </summary>
+    [Parameter]
+    public RenderFragment? FooterContent { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable GroupBy
+    /// </summary>
+    [Parameter]
+    public TableGroupDefinition<T>? GroupBy { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable GroupHeaderTemplate
+    /// </summary>
+    [Parameter]
+    public RenderFragment<TableGroupData<object, T>>? GroupHeaderTemplate { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable Loading
+    /// </summary>
+    [Parameter]
+    public bool Loading { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable LoadingProgressColor
+    /// </summary>
+    [Parameter]
+    public Color LoadingProgressColor { get; set; } = Color.Transparent;
+
+    /// <summary>
+    /// Carried on to MudTable Hover
+    /// </summary>
+    [Parameter]
+    public bool Hover { get; set; } = true;
+
+    /// <summary>
+    /// Carried on to MudTable Dense
+    /// </summary>
+    [Parameter]
+    public bool Dense { get; set; } = true;
+
+    /// <summary>
+    /// Carried on to MudTable RowClass
+    /// </summary>
+    [Parameter]
+    public string? RowClass { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable HeaderClass
+    /// </summary>
+    [Parameter]
+    public string? HeaderClass { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable ReadOnly, IsReadOnly when not set
+    /// </summary>
+    [Parameter]
+    public bool? ReadOnly { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable RowsPerPage
+    /// </summary>
+    [Parameter]
+    public int RowsPerPage { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable Breakpoint
+    /// </summary>
+    [Parameter]
+    public Breakpoint Breakpoint { get; set; } = Breakpoint.Xs;
+
+    /// <summary>
+    /// Carried on to MudTable CanCancelEdit
+    /// </summary>
+    [Parameter]
+    public bool CanCancelEdit { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable RowEditPreview
+    /// </summary>
+    [Parameter]
+    public Action<object>? RowEditPreview { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable RowEditCommit
+    /// </summary>
+    [Parameter]
+    public Action<object>? RowEditCommit { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable RowEditCancel
+    /// </summary>
+    [Parameter]
+    public Action<object>? RowEditCancel { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable CommitEditTooltip
+    /// </summary>
+    [Parameter]
+    public string? CommitEditTooltip { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable CancelEditTooltip
+    /// </summary>
+    [Parameter]
+    public string? CancelEditTooltip { get; set; }
+
+    /// <summary>
+    /// Carried on to MudTable EditButtonPosition
+    /// </summary>
+    [Parameter]
+    public TableEditButtonPosition EditButtonPosition { get; set; } = TableEditButtonPosition.End;
+
+    /// <summary>
+    /// Carried on to MudTable EditTrigger
+    /// </summary>
+    [Parameter]
+    public TableEditTrigger EditTrigger { get; set; } = TableEditTrigger.RowClick;
 
     /// <summary>
     /// Enable readonly/preview mode all the time, requires a rowEditingTemplate to be set
@@ -32,26 +176,26 @@ public partial class FAServerTable<TItem>
     /// Custom defintion or the row
     /// </summary>
     [Parameter]
-    public RenderFragment<TItem>? FARowTemplate { get; set; }
+    public RenderFragment<T>? FARowTemplate { get; set; }
 
     /// <summary>
     /// Custom defintion of the edit/preview row
     /// </summary>
     [Parameter]
-    public RenderFragment<TItem>? FARowEditingTemplate { get; set; }
+    public RenderFragment<T>? FARowEditingTemplate { get; set; }
 
     /// <summary>
     /// Custom defintion of the group header
     /// </summary>
     [Parameter]
-    public RenderFragment<TableGroupData<object, TItem>>? FAGroupHeaderTemplate { get; set; }
+    public RenderFragment<TableGroupData<object, T>>? FAGroupHeaderTemplate { get; set; }
 
     /// <summary>
     /// Inherit of MudTable FAServerData
     /// Replacement for ServerData, call to load data from the server
     /// </summary>
     [Parameter]
-    public Func<TableState, Task<TableData<TItem>>>? FAServerData { get; set; }
+    public Func<TableState, Task<TableData<T>>>? FAServerData { get; set; }
 
     /// <summary>
     /// Carried on of MudTable PageSizeOptions
@@ -87,7 +231,7 @@ public partial class FAServerTable<TItem>
     /// Carried on of MudTable TableGroupDefiniton
     /// </summary>
     [Parameter]
-    public TableGroupDefinition<TItem>? TableGroupDefiniton { get; set; }
+    public TableGroupDefinition<T>? TableGroupDefiniton { get; set; }
 
     /// <summary>
     /// Carried on of MudTable MultiSelection
@@ -140,12 +284,20 @@ public partial class FAServerTable<TItem>
     /// Item has been clicked, returns event args
     /// </summary>
     [Parameter]
-    public EventCallback<TableRowClickEventArgs<TItem>>? OnRowClickedCallback { get; set; }
+    public EventCallback<TableRowClickEventArgs<T>>? OnRowClickedCallback { get; set; }
 
     /// <summary>
     /// Forces server data to be reloaded
     /// </summary>
     public void Reload() => table.ReloadServerData();
+
+    /// <summary>
+    /// Reloads the server data and waits for it
+    /// </summary>
+    public Task UpdateTable() => table.ReloadServerData();
+
+    private Func<TableState, CancellationToken, Task<TableData<T>>>? ServerDataLoader =>
+        (ServerData ?? FAServerData) is { } load ? (state, _) => load(state) : null;
 
     protected override void OnInitialized()
     {
@@ -162,7 +314,7 @@ public partial class FAServerTable<TItem>
 
     protected override void OnParametersSet()
     {
-        if (properties == null && FAHeaderContent == null)
+        if (properties == null && HeaderContent == null && FAHeaderContent == null)
         {
             SetProperties();
         }
@@ -172,20 +324,20 @@ public partial class FAServerTable<TItem>
     {
         properties = new();
 
-        var items = typeof(TItem).GetProperties();
+        var items = typeof(T).GetProperties();
         foreach (var i in items)
         {
             properties.Add(i.Name);
         }
     }
 
-    private object GetValue(TItem item, string property)
+    private object GetValue(T item, string property)
     {
         var p = item?.GetType();
         return p!.GetProperty(property)!.GetValue(item)!;
     }
 
-    private void OnRowClicked(TableRowClickEventArgs<TItem> args)
+    private void OnRowClicked(TableRowClickEventArgs<T> args)
     {
         if (OnRowClickedCallback.HasValue)
         {

@@ -254,7 +254,7 @@ namespace PELDERIX.Components.Shared
                         __builder4.AddMarkupContent(144, "\r\n            ");
                         __builder4.OpenComponent<global::MudBlazor.MudItem>(145);
                         __builder4.AddAttribute(146, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder5) => {
-                            __builder5.OpenComponent<global::PELDERIX.Components.Shared.FACard>(147);
+                            __builder5.OpenComponent<global::PELDERIX.Components.FACard>(147);
                             __builder5.AddAttribute(148, "Title", "Forms and Inputs - StyleVariant='FAVariants.X'");
                             __builder5.AddAttribute(149, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
                                 __builder6.OpenComponent<global::MudBlazor.MudGrid>(150);
@@ -262,7 +262,7 @@ namespace PELDERIX.Components.Shared
                                     __builder7.OpenComponent<global::MudBlazor.MudItem>(152);
                                     __builder7.AddAttribute(153, "md", 4);
                                     __builder7.AddAttribute(154, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
-                                        __builder8.OpenComponent<global::PELDERIX.Components.Shared.FATextField<string>>(155);
+                                        __builder8.OpenComponent<global::PELDERIX.Components.FATextField<string>>(155);
                                         __builder8.AddAttribute(156, "StyleVariant", global::PELDERIX.Components.Utilities.FAVariant.Primary);
                                         __builder8.AddAttribute(157, "Label", "Primary Input:");
                                         __builder8.AddAttribute(158, "Placeholder", "Placeholder");
@@ -275,7 +275,7 @@ namespace PELDERIX.Components.Shared
                                     __builder7.AddAttribute(161, "md", 4);
                                     __builder7.AddAttribute(162, "Style", "background-color: #003f72;");
                                     __builder7.AddAttribute(163, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
-                                        __builder8.OpenComponent<global::PELDERIX.Components.Shared.FATextField<string>>(164);
+                                        __builder8.OpenComponent<global::PELDERIX.Components.FATextField<string>>(164);
                                         __builder8.AddAttribute(165, "StyleVariant", global::PELDERIX.Components.Utilities.FAVariant.Secondary);
                                         __builder8.AddAttribute(166, "Label", "Secondary Input:");
                                         __builder8.AddAttribute(167, "Placeholder", "Placeholder");
@@ -287,7 +287,7 @@ namespace PELDERIX.Components.Shared
                                     __builder7.OpenComponent<global::MudBlazor.MudItem>(169);
                                     __builder7.AddAttribute(170, "md", 4);
                                     __builder7.AddAttribute(171, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
-                                        __builder8.OpenComponent<global::PELDERIX.Components.Shared.FATextField<string>>(172);
+                                        __builder8.OpenComponent<global::PELDERIX.Components.FATextField<string>>(172);
                                         __builder8.AddAttribute(173, "StyleVariant", global::PELDERIX.Components.Utilities.FAVariant.Tertiary);
                                         __builder8.AddAttribute(174, "Label", "Tertiary Input:");
                                         __builder8.AddAttribute(175, "Placeholder", "Placeholder");
@@ -328,7 +328,7 @@ namespace PELDERIX.Components.Shared
                                 __builder6.AddAttribute(191, "xs", 12);
                                 __builder6.AddAttribute(192, "md", 3);
                                 __builder6.AddAttribute(193, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
-                                    __builder7.OpenComponent<global::PELDERIX.Components.Shared.FAButton>(194);
+                                    __builder7.OpenComponent<global::PELDERIX.Components.FAButton>(194);
                                     __builder7.AddAttribute(195, "Color", global::MudBlazor.Color.Success);
                                     __builder7.AddAttribute(196, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 13h-6v6h-2v-6H5v-2h6V5h2v6h6v2z\"/>");
                                     __builder7.AddAttribute(197, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
@@ -344,7 +344,7 @@ namespace PELDERIX.Components.Shared
                                 __builder6.AddAttribute(201, "xs", 12);
                                 __builder6.AddAttribute(202, "md", 3);
                                 __builder6.AddAttribute(203, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
-                                    __builder7.OpenComponent<global::PELDERIX.Components.Shared.FAButton>(204);
+                                    __builder7.OpenComponent<global::PELDERIX.Components.FAButton>(204);
                                     __builder7.AddAttribute(205, "Color", global::MudBlazor.Color.Default);
                                     __builder7.AddAttribute(206, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M3 17.25V21h3.75L17.81 9.94l-3.75-3.75L3 17.25zM20.71 7.04c.39-.39.39-1.02 0-1.41l-2.34-2.34c-.39-.39-1.02-.39-1.41 0l-1.83 1.83 3.75 3.75 1.83-1.83z\"/>");
                                     __builder7.AddAttribute(207, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
@@ -360,7 +360,7 @@ namespace PELDERIX.Components.Shared
                                 __builder6.AddAttribute(211, "xs", 12);
                                 __builder6.AddAttribute(212, "md", 3);
                                 __builder6.AddAttribute(213, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
-                                    __builder7.OpenComponent<global::PELDERIX.Components.Shared.FAButton>(214);
+                                    __builder7.OpenComponent<global::PELDERIX.Components.FAButton>(214);
                                     __builder7.AddAttribute(215, "Color", global::MudBlazor.Color.Tertiary);
                                     __builder7.AddAttribute(216, "StartIcon", "<rect fill=\"none\" height=\"24\" width=\"24\"/><path d=\"M3,10h11v2H3V10z M3,8h11V6H3V8z M3,16h7v-2H3V16z M18.01,12.87l0.71-0.71c0.39-0.39,1.02-0.39,1.41,0l0.71,0.71 c0.39,0.39,0.39,1.02,0,1.41l-0.71,0.71L18.01,12.87z M17.3,13.58l-5.3,5.3V21h2.12l5.3-5.3L17.3,13.58z\"/>");
                                     __builder7.AddAttribute(217, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
@@ -376,7 +376,7 @@ namespace PELDERIX.Components.Shared
                                 __builder6.AddAttribute(221, "xs", 12);
                                 __builder6.AddAttribute(222, "md", 3);
                                 __builder6.AddAttribute(223, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
-                                    __builder7.OpenComponent<global::PELDERIX.Components.Shared.FAButton>(224);
+                                    __builder7.OpenComponent<global::PELDERIX.Components.FAButton>(224);
                                     __builder7.AddAttribute(225, "Color", global::MudBlazor.Color.Secondary);
                                     __builder7.AddAttribute(226, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M6 19c0 1.1.9 2 2 2h8c1.1 0 2-.9 2-2V7H6v12zM19 4h-3.5l-1-1h-5l-1 1H5v2h14V4z\"/>");
                                     __builder7.AddAttribute(227, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
@@ -392,7 +392,7 @@ namespace PELDERIX.Components.Shared
                                 __builder6.AddAttribute(231, "xs", 12);
                                 __builder6.AddAttribute(232, "md", 3);
                                 __builder6.AddAttribute(233, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
-                                    __builder7.OpenComponent<global::PELDERIX.Components.Shared.FAButton>(234);
+                                    __builder7.OpenComponent<global::PELDERIX.Components.FAButton>(234);
                                     __builder7.AddAttribute(235, "Color", global::MudBlazor.Color.Error);
                                     __builder7.AddAttribute(236, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M9 3L5 6.99h3V14h2V6.99h3L9 3zm7 14.01V10h-2v7.01h-3L15 21l4-3.99h-3z\"/>");
                                     __builder7.AddAttribute(237, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
@@ -408,7 +408,7 @@ namespace PELDERIX.Components.Shared
                                 __builder6.AddAttribute(241, "xs", 12);
                                 __builder6.AddAttribute(242, "md", 3);
                                 __builder6.AddAttribute(243, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
-                                    __builder7.OpenComponent<global::PELDERIX.Components.Shared.FAButton>(244);
+                                    __builder7.OpenComponent<global::PELDERIX.Components.FAButton>(244);
                                     __builder7.AddAttribute(245, "Color", global::MudBlazor.Color.Primary);
                                     __builder7.AddAttribute(246, "StartIcon", "<g><rect fill=\"none\" height=\"24\" width=\"24\"/></g><g><path d=\"M5,20h14v-2H5V20z M19,9h-4V3H9v6H5l7,7L19,9z\"/></g>");
                                     __builder7.AddAttribute(247, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
@@ -424,7 +424,7 @@ namespace PELDERIX.Components.Shared
                                 __builder6.AddAttribute(251, "xs", 12);
                                 __builder6.AddAttribute(252, "md", 3);
                                 __builder6.AddAttribute(253, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
-                                    __builder7.OpenComponent<global::PELDERIX.Components.Shared.FAButton>(254);
+                                    __builder7.OpenComponent<global::PELDERIX.Components.FAButton>(254);
                                     __builder7.AddAttribute(255, "Color", global::MudBlazor.Color.Surface);
                                     __builder7.AddAttribute(256, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M12 4.5C7 4.5 2.73 7.61 1 12c1.73 4.39 6 7.5 11 7.5s9.27-3.11 11-7.5c-1.73-4.39-6-7.5-11-7.5zM12 17c-2.76 0-5-2.24-5-5s2.24-5 5-5 5 2.24 5 5-2.24 5-5 5zm0-8c-1.66 0-3 1.34-3 3s1.34 3 3 3 3-1.34 3-3-1.34-3-3-3z\"/>");
                                     __builder7.AddAttribute(257, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
@@ -440,7 +440,7 @@ namespace PELDERIX.Components.Shared
                                 __builder6.AddAttribute(261, "xs", 12);
                                 __builder6.AddAttribute(262, "md", 3);
                                 __builder6.AddAttribute(263, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
-                                    __builder7.OpenComponent<global::PELDERIX.Components.Shared.FAButton>(264);
+                                    __builder7.OpenComponent<global::PELDERIX.Components.FAButton>(264);
                                     __builder7.AddAttribute(265, "Color", global::MudBlazor.Color.Info);
                                     __builder7.AddAttribute(266, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M12 2C6.48 2 2 6.48 2 12s4.48 10 10 10 10-4.48 10-10S17.52 2 12 2zm1 15h-2v-6h2v6zm0-8h-2V7h2v2z\"/>");
                                     __builder7.AddAttribute(267, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {
@@ -456,7 +456,7 @@ namespace PELDERIX.Components.Shared
                                 __builder6.AddAttribute(271, "xs", 12);
                                 __builder6.AddAttribute(272, "md", 3);
                                 __builder6.AddAttribute(273, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder7) => {
-                                    __builder7.OpenComponent<global::PELDERIX.Components.Shared.FAButton>(274);
+                                    __builder7.OpenComponent<global::PELDERIX.Components.FAButton>(274);
                                     __builder7.AddAttribute(275, "Color", global::MudBlazor.Color.Warning);
                                     __builder7.AddAttribute(276, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 4H4c-1.1 0-1.99.9-1.99 2L2 18c0 1.1.9 2 2 2h16c1.1 0 2-.9 2-2V6c0-1.1-.9-2-2-2zm0 4l-8 5-8-5V6l8 5 8-5v2z\"/>");
                                     __builder7.AddAttribute(277, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder8) => {

@@ -10,6 +10,12 @@ namespace PELDERIX.Components
         [Parameter]
         public bool TextTransformNone { get; set; }
 
+        /// <summary>
+        /// The start icon, under the name its callers give it
+        /// </summary>
+        [Parameter]
+        public string? Icon { get; set; }
+
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenElement(0, "div");
@@ -24,7 +30,8 @@ namespace PELDERIX.Components
             await base.OnInitializedAsync();
             Variant = MudBlazor.Variant.Filled;              
             FullWidth = true;
-            DisableElevation = true;
+            DropShadow = false;
+            StartIcon ??= Icon;
             Class += TextTransformNone ? " text-transform-none" : "";
         }
 

@@ -1,7 +1,6 @@
 using MudBlazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using PELDERIX.Components.Services;
 using Microsoft.AspNetCore.Components.Authorization;
 
 namespace PELDERIX.Components

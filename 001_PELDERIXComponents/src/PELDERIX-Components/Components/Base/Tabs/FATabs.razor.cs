@@ -65,7 +65,7 @@ public class FATabs : ComponentBase
         builder.OpenElement(0, "div");
         builder.AddAttribute(1, CssScope);
         builder.OpenComponent<MudSwipeArea>(2);
-        builder.AddComponentParameter(3, "OnSwipe", (Action<SwipeDirection>)OnSwipe);
+        builder.AddComponentParameter(3, "OnSwipeEnd", EventCallback.Factory.Create<SwipeEventArgs>(this, args => OnSwipe(args.SwipeDirection)));
         builder.AddComponentParameter(4, "ChildContent", (RenderFragment)RenderSwipeContent);
         builder.CloseComponent();
         builder.CloseElement();
@@ -146,7 +146,7 @@ public class FATabs : ComponentBase
             for (int i = 0; i < _tabs.Count; i++)
             {
                 int tab = i;
-                chips.OpenComponent<MudChip>(7);
+                chips.OpenComponent<MudChip<string>>(7);
                 chips.AddComponentParameter(8, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ChipClick(tab)));
                 chips.AddComponentParameter(9, "Icon", ActiveChipIcon(tab));
                 chips.AddComponentParameter(10, "IconColor", ActiveChipColour(tab));

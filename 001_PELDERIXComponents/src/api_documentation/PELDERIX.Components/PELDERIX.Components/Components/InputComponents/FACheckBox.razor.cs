@@ -11,6 +11,32 @@ public class FACheckBox<T> : MudBlazor.MudCheckBox<T>
     [Parameter]
     public FAVariant StyleVariant { get; set; }
 
+    /// <summary>
+    /// The MudBlazor 6 name of Value
+    /// </summary>
+    [Parameter]
+    public T? Checked { get; set; }
+
+    /// <summary>
+    /// The MudBlazor 6 name of ValueChanged
+    /// </summary>
+    [Parameter]
+    public EventCallback<T> CheckedChanged { get; set; }
+
+    public override Task SetParametersAsync(ParameterView parameters)
+    {
+        var values = parameters.ToDictionary().ToDictionary(p => p.Key, p => p.Value);
+        if (values.Remove(nameof(Checked), out var value))
+        {
+            values[nameof(Value)] = value;
+        }
+        if (values.Remove(nameof(CheckedChanged), out var valueChanged))
+        {
+            values[nameof(ValueChanged)] = valueChanged;
+        }
+        return base.SetParametersAsync(ParameterView.FromDictionary(values));
+    }
+
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenElement(0, "div");

@@ -1,0 +1,29 @@
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor;
+using MudBlazor.Services;
+
+namespace PELDERIX.ClientServices.Tests;
+
+/// <summary>
+/// A bUnit context with MudBlazor's services and popover provider, disposed asynchronously as MudBlazor's services need.
+/// </summary>
+public abstract class MudTestContext : BunitContext, IAsyncLifetime
+{
+    protected MudTestContext()
+    {
+        Services.AddMudServices();
+        JSInterop.Mode = JSRuntimeMode.Loose;
+    }
+
+    public Task InitializeAsync()
+    {
+        Render<MudPopoverProvider>();
+        return Task.CompletedTask;
+    }
+
+    Task IAsyncLifetime.DisposeAsync() => DisposeAsync().AsTask();
+
+    protected override void Dispose(bool disposing)
+    {
+    }
+}
