@@ -21,7 +21,9 @@ public abstract class MudTestContext : BunitContext, IAsyncLifetime
         return Task.CompletedTask;
     }
 
-    Task IAsyncLifetime.DisposeAsync() => DisposeAsync().AsTask();
+    Task IAsyncLifetime.DisposeAsync() => DisposeAllAsync();
+
+    protected virtual Task DisposeAllAsync() => DisposeAsync().AsTask();
 
     protected override void Dispose(bool disposing)
     {

@@ -12,7 +12,7 @@ public class ViewAllEmployers
         public DateTime CompanyYearEndFilter { get; set; }
         public string? CompanyNumberFilter { get; set; }
         public int? Page { get; set; }
-        public IEnumerable<ViewEmployer.Response>? Employers { get; set; } = null;
+        public IEnumerable<View.ViewEmployer.Response>? Employers { get; set; } = null;
         public int TotalCount { get; set; }
     }
 }

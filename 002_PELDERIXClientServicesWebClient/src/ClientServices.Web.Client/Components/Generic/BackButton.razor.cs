@@ -61,14 +61,14 @@ public class BackButton : ComponentBase
         builder.OpenComponent<MudPaper>(10);
         builder.AddComponentParameter(11, "ChildContent", (RenderFragment)(paperBuilder =>
         {
-            paperBuilder.OpenComponent<MudList>(12);
+            paperBuilder.OpenComponent<MudList<string>>(12);
             paperBuilder.AddComponentParameter(13, "Clickable", true);
             paperBuilder.AddComponentParameter(14, "hidden", HideList);
             paperBuilder.AddComponentParameter(15, "ChildContent", (RenderFragment)(listBuilder =>
             {
                 foreach (var url in Urls)
                 {
-                    listBuilder.OpenComponent<MudListItem>(16);
+                    listBuilder.OpenComponent<MudListItem<string>>(16);
                     listBuilder.AddComponentParameter(17, "Text", url.Text);
                     listBuilder.AddComponentParameter(18, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => VisitUrl(url.Url)));
                     listBuilder.AddComponentParameter(19, "Icon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M11.67 3.87L9.9 2.1 0 12l9.9 9.9 1.77-1.77L3.54 12z\"/>");

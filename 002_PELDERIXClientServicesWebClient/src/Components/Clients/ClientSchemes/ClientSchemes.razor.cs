@@ -1,14 +1,11 @@
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ClientSchemes.Model.View;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ClientSchemes.Model.ViewAll;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
-using PELDERIX.ClientServices.Web.Client.Shared;
 using PELDERIX.ClientServices.Web.Client.Utils.Services;
 using PELDERIX.Components;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
-using Microsoft.Extensions.DependencyInjection.Extensions;
 using MudBlazor;
-using Shared.Common;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientSchemes
 {

@@ -18,7 +18,7 @@ public class ClientSchemeEmployerTab : ComponentBase
 
     [Parameter] public int ClientId { get; set; }
 
-    public ViewClient.Response Client = null!;
+    public Model.View.ViewClient.Response Client = null!;
     
     public ClientEmployers.ClientEmployers ClientEmployersTabItem = null!;
     public ClientSchemes.ClientSchemes ClientSchemesTabItem = null!;
@@ -44,7 +44,7 @@ public class ClientSchemeEmployerTab : ComponentBase
 
         if (response.IsSuccessStatusCode)
         {
-            Client = await response.Content.ReadFromJsonAsync<ViewClient.Response>();
+            Client = await response.Content.ReadFromJsonAsync<Model.View.ViewClient.Response>();
         }
         else
         {

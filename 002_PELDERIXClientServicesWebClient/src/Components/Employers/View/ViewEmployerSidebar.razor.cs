@@ -1,5 +1,4 @@
 using PELDERIX.ClientServices.Web.Client.Components.Employers.Edit;
-using PELDERIX.ClientServices.Web.Client.Constants;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
 using PELDERIX.ClientServices.Web.Client.Utils.Services;
 using Microsoft.AspNetCore.Authorization;
@@ -29,7 +28,7 @@ public partial class ViewEmployerSidebar : ComponentBase
     #endregion
 
     [Parameter]
-    public ViewEmployer.Response Employer { get; set; } = null!;
+    public Model.View.ViewEmployer.Response Employer { get; set; } = null!;
 
     [Parameter]
     public EventCallback GetEmployerDetails { get; set; }

@@ -103,7 +103,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Schemes.Employers
 
             if (isValid)
             {
-                _snackbar.Add("Employer successfully added.", Severity.Success);
+                _snackbar.Add("Employer successfully added.", MudBlazor.Severity.Success);
                 await ReloadTable.InvokeAsync();
                 StateHasChanged();
             }

@@ -1,7 +1,6 @@
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.View.Model.View;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.View.Model.ViewAll;
 using PELDERIX.ClientServices.Web.Client.Components.ConfirmationDeleteDialog;
-using PELDERIX.ClientServices.Web.Client.Components.Forms;
 using PELDERIX.ClientServices.Web.Client.Enums;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
 using PELDERIX.Components;
@@ -11,7 +10,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.WebUtilities;
 using MudBlazor;
-using ViewAnyScheme = PELDERIX.ClientServices.Web.Client.Components.Schemes.ViewAny.Model.View.View;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Schemes.Trustees
 {

@@ -22,7 +22,7 @@ namespace PELDERIX.ClientServices.Web.Client.Pages.Shared
             builder.AddComponentParameter(4, "Invert", true);
             builder.AddAttribute(5, "ChildContent", (RenderFragment)(hiddenBuilder =>
             {
-                hiddenBuilder.OpenComponent<MudChip>(6);
+                hiddenBuilder.OpenComponent<MudChip<string>>(6);
                 hiddenBuilder.AddComponentParameter(7, "Class", "mt-8");
                 hiddenBuilder.AddComponentParameter(8, "Style", "height:revert;background-color: transparent");
                 hiddenBuilder.AddComponentParameter(9, "Icon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M17 7l-1.41 1.41L18.17 11H8v2h10.17l-2.58 2.58L17 17l5-5zM4 5h8V3H4c-1.1 0-2 .9-2 2v14c0 1.1.9 2 2 2h8v-2H4V5z\"/>");

@@ -6,7 +6,7 @@ namespace PELDERIX.ClientServices.Web.Client.Utils.Extensions
 {
     public static class HttpResponseMessageExtensions
     {
-        public static async Task<ValidationMessageStore> GetValidationErrorsAsync(this HttpResponseMessage response, EditContext editContext, object model)
+        public static async Task<ValidationMessageStore> GetValidationErrorsAsync<T>(this HttpResponseMessage response, EditContext editContext, T model)
         {
             List<CustomValidationFailure> errors = JsonConvert.DeserializeObject<List<CustomValidationFailure>>(await response.Content.ReadAsStringAsync());
 
@@ -14,7 +14,7 @@ namespace PELDERIX.ClientServices.Web.Client.Utils.Extensions
 
             foreach (CustomValidationFailure error in errors)
             {
-                FieldIdentifier field = new FieldIdentifier(model, error.PropertyName);
+                FieldIdentifier field = new FieldIdentifier(model!, error.PropertyName);
                 result.Add(field, error.ErrorMessage);
             }
 

@@ -15,7 +15,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using MudBlazor;
 using System.Net.Http.Json;
-using static MudBlazor.CategoryTypes;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientContracts
 {

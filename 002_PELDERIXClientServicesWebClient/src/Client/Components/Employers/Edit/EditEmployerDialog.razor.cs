@@ -1,5 +1,4 @@
 using PELDERIX.ClientServices.Web.Client.Components.Employers.Edit.Model;
-using PELDERIX.ClientServices.Web.Client.Components.Employers.Edit.Validators;
 using PELDERIX.ClientServices.Web.Client.Components.Employers.View.Model.View;
 using PELDERIX.ClientServices.Web.Client.Enums;
 using PELDERIX.ClientServices.Web.Client.HttpClients;

@@ -1,4 +1,4 @@
-using PELDERIX.ClientServices.Web.Client.Components.Management.Roles.Create.Model.CreateRole;
+using static PELDERIX.ClientServices.Web.Client.Components.Management.Roles.Create.Model.CreateRole;
 using PELDERIX.Library.Validation;
 using FluentValidation;
 

@@ -1,3 +1,4 @@
+using PELDERIX.ClientServices.Web.Client.Authorization.Policies;
 using PELDERIX.ClientServices.Web.Client.Components.Employers.Create.Model;
 using PELDERIX.ClientServices.Web.Client.Components.Employers.EmployerSchemes.Create.Model;
 using PELDERIX.ClientServices.Web.Client.Components.Employers.RelatedEmployers.Create.Model;
@@ -15,7 +16,7 @@ using System.Net;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Employers.Create;
 
-[Authorize(Policy = nameof(PolicyConstants.IsEnabled))]
+[Authorize(Policy = Policies.IS_ENABLED)]
 public partial class CreateEmployerDialog : ComponentBase
 {
     private readonly CreateEmployerValidator _validator = new();

@@ -108,7 +108,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientTeam.Edit
             if (isValid)
             {
                 _mudDialog.Close();
-                _snackbar.Add("Client team member successfully updated.", Severity.Success);
+                _snackbar.Add("Client team member successfully updated.", MudBlazor.Severity.Success);
                 await ReloadTable.InvokeAsync();
             }
         }
@@ -135,7 +135,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientTeam.Edit
                         itemBuilder.AddAttribute(9, "ChildContent", (RenderFragment<EditContext>)(context => formBuilder =>
                         {
                             formBuilder.OpenComponent<FASelect<int>>(10);
-                            formBuilder.AddAttribute(11, "Variant", FAVariant.Primary);
+                            formBuilder.AddAttribute(11, "StyleVariant", FAVariant.Primary);
                             formBuilder.AddAttribute(12, "For", (System.Linq.Expressions.Expression<Func<int>>)(() => _model.ClientRoleTypeId));
                             formBuilder.AddAttribute(13, "Label", "Client role type");
                             formBuilder.AddAttribute(14, "Value", _model.ClientRoleTypeId);

@@ -1,6 +1,7 @@
 using PELDERIX.ClientServices.Web.Client.Components.Clients.Conflict.Create.Model;
 using PELDERIX.ClientServices.Web.Client.Components.Management.Users.Model.View;
 using PELDERIX.Library.Validation;
+using FluentValidation;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Clients.Conflict
 {

@@ -183,7 +183,7 @@ public class EditRoleDialog : ComponentBase
         string value, Action<string> setValue)
     {
         builder.OpenComponent<FATextField<string>>(0);
-        builder.AddComponentParameter(1, "Variant", FAVariant.Primary);
+        builder.AddComponentParameter(1, "StyleVariant", FAVariant.Primary);
         builder.AddComponentParameter(2, "For", field);
         builder.AddComponentParameter(3, "Label", label);
         builder.AddComponentParameter(4, "Value", value);

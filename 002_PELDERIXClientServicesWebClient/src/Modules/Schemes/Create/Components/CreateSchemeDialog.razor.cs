@@ -4,7 +4,6 @@ using PELDERIX.ClientServices.Web.Client.Utils.Extensions;
 using PELDERIX.Components;
 using PELDERIX.Components.Utilities;
 using PELDERIX.Library.Abstracts;
-using PELDERIX.Library.Stores;
 using PELDERIX.Library.Validation;
 using PELDERIX.Library.Extensions;
 using Microsoft.AspNetCore.Authorization;
@@ -116,7 +115,7 @@ public class CreateSchemeDialog : ComponentBase
                     gridBuilder.AddAttribute(9, "ChildContent", (RenderFragment)(itemBuilder =>
                     {
                         itemBuilder.OpenComponent<FATextField<string>>(10);
-                        itemBuilder.AddComponentParameter(11, "Variant", FAVariant.Primary);
+                        itemBuilder.AddComponentParameter(11, "StyleVariant", FAVariant.Primary);
                         itemBuilder.AddComponentParameter(12, "For", (Expression<Func<string>>)(() => _model.Name));
                         itemBuilder.AddComponentParameter(13, "Label", "Name");
                         itemBuilder.AddComponentParameter(14, "Value", _model.Name);
@@ -131,7 +130,7 @@ public class CreateSchemeDialog : ComponentBase
                     gridBuilder.AddAttribute(20, "ChildContent", (RenderFragment)(itemBuilder =>
                     {
                         itemBuilder.OpenComponent<FATextField<int>>(21);
-                        itemBuilder.AddComponentParameter(22, "Variant", FAVariant.Primary);
+                        itemBuilder.AddComponentParameter(22, "StyleVariant", FAVariant.Primary);
                         itemBuilder.AddComponentParameter(23, "For", (Expression<Func<int>>)(() => _model.PSRNumber));
                         itemBuilder.AddComponentParameter(24, "Label", "PSR number (Optional)");
                         itemBuilder.AddComponentParameter(25, "Value", _model.PSRNumber);
@@ -146,7 +145,7 @@ public class CreateSchemeDialog : ComponentBase
                     gridBuilder.AddAttribute(31, "ChildContent", (RenderFragment)(itemBuilder =>
                     {
                         itemBuilder.OpenComponent<FASelect<int>>(32);
-                        itemBuilder.AddComponentParameter(33, "Variant", FAVariant.Primary);
+                        itemBuilder.AddComponentParameter(33, "StyleVariant", FAVariant.Primary);
                         itemBuilder.AddComponentParameter(34, "For", (Expression<Func<int>>)(() => _model.SchemeTypeId));
                         itemBuilder.AddComponentParameter(35, "Label", "Scheme type");
                         itemBuilder.AddComponentParameter(36, "Value", _model.SchemeTypeId);
@@ -183,7 +182,7 @@ public class CreateSchemeDialog : ComponentBase
                     gridBuilder.AddAttribute(52, "ChildContent", (RenderFragment)(itemBuilder =>
                     {
                         itemBuilder.OpenComponent<FATextField<string>>(53);
-                        itemBuilder.AddComponentParameter(54, "Variant", FAVariant.Primary);
+                        itemBuilder.AddComponentParameter(54, "StyleVariant", FAVariant.Primary);
                         itemBuilder.AddComponentParameter(55, "For", (Expression<Func<string>>)(() => _model.CompendiaCode));
                         itemBuilder.AddComponentParameter(56, "Label", "Compendia code (Optional)");
                         itemBuilder.AddComponentParameter(57, "HelperText", "To add multiple compendia codes use a comma separated list i.e 'ABC1,DEF2'. Leave blank for none.");

@@ -1,3 +1,4 @@
+using PELDERIX.ClientServices.Web.Client.Authorization.Policies;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.View.Model.ViewAll;
 using PELDERIX.ClientServices.Web.Client.Components.ConfirmationDeleteDialog;
 using PELDERIX.ClientServices.Web.Client.Components.Schemes.Trustees.View.Model.View;
@@ -11,7 +12,7 @@ using MudBlazor;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientSchemes
 {
-    [Authorize(Policy = nameof(Policy.IsEnabled))]
+    [Authorize(Policy = Policies.IS_ENABLED)]
     public partial class Trustees : ComponentBase
     {
         [Inject]

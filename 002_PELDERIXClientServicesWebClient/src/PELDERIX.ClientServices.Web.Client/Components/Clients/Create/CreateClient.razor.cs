@@ -1,3 +1,4 @@
+using PELDERIX.ClientServices.Web.Client.Authorization.Policies;
 using PELDERIX.ClientServices.Web.Client.Authorization;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.CheckContactEmployer;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.Create.Model;
@@ -11,7 +12,6 @@ using PELDERIX.ClientServices.Web.Client.HttpClients;
 using PELDERIX.ClientServices.Web.Client.Utils.Extensions;
 using PELDERIX.Components;
 using PELDERIX.Components.Utilities;
-using PELDERIX.Library;
 using PELDERIX.Library.Abstracts;
 using PELDERIX.Library.Validation;
 using Microsoft.AspNetCore.Authorization;
@@ -21,7 +21,7 @@ using MudBlazor;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Clients.Create;
 
-[Authorize(Policy = UserPolicies.IsEnabled)]
+[Authorize(Policy = Policies.IS_ENABLED)]
 public partial class CreateClientDialog
 {
     [CascadingParameter] private MudDialogInstance _mudDialog { get; set; } = null!;

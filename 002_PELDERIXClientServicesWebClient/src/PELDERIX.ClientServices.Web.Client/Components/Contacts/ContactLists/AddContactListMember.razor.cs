@@ -124,7 +124,7 @@ public partial class AddContactListMember
 
         request.ContactId = ContactId;
 
-        var response = await _authClient.PostAsJsonAsync("api/ContactListMember/Create/V1", request, sendPartnerDetails: false);
+        var response = await _authClient.PostAsJsonAsync("api/ContactListMember/Create/V1", request);
         
         if (response.StatusCode is HttpStatusCode.BadRequest)
         {

@@ -2,7 +2,7 @@ using PELDERIX.ClientServices.Web.Client.Components.Schemes.View.Model.View;
 using PELDERIX.ClientServices.Web.Client.Components.Schemes.View.Model.ViewAll;
 using PELDERIX.Components;
 using PELDERIX.Components.Utilities;
-using PELDERIX.ClientServices.Web.Client.Components.Schemes.Trustees.Create.Model.CreateTrustee;
+using PELDERIX.ClientServices.Web.Client.Components.Schemes.Trustees.Create.Model;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
 using PELDERIX.ClientServices.Web.Client.Utils.Extensions;
 using PELDERIX.ClientServices.Web.Client.Validation.Schemes.Trustee;

@@ -133,7 +133,7 @@ public class EditSchemeDialog : ComponentBase
                 grid.AddAttribute(9, "ChildContent", (RenderFragment)(cell =>
                 {
                     cell.OpenComponent<FATextField<string>>(10);
-                    cell.AddComponentParameter(11, "Variant", FAVariant.Primary);
+                    cell.AddComponentParameter(11, "StyleVariant", FAVariant.Primary);
                     cell.AddComponentParameter(12, "For", (Expression<Func<string>>)(() => _model!.Name!));
                     cell.AddComponentParameter(13, "Label", "Name");
                     cell.AddComponentParameter(14, "Value", _model!.Name);
@@ -148,7 +148,7 @@ public class EditSchemeDialog : ComponentBase
                 grid.AddAttribute(20, "ChildContent", (RenderFragment)(cell =>
                 {
                     cell.OpenComponent<FATextField<int>>(21);
-                    cell.AddComponentParameter(22, "Variant", FAVariant.Primary);
+                    cell.AddComponentParameter(22, "StyleVariant", FAVariant.Primary);
                     cell.AddComponentParameter(23, "For", (Expression<Func<int>>)(() => _model!.PSRNumber));
                     cell.AddComponentParameter(24, "Label", "PSR number (Optional)");
                     cell.AddComponentParameter(25, "Value", _model!.PSRNumber);
@@ -163,7 +163,7 @@ public class EditSchemeDialog : ComponentBase
                 grid.AddAttribute(31, "ChildContent", (RenderFragment)(cell =>
                 {
                     cell.OpenComponent<FASelect<int>>(32);
-                    cell.AddComponentParameter(33, "Variant", FAVariant.Primary);
+                    cell.AddComponentParameter(33, "StyleVariant", FAVariant.Primary);
                     cell.AddComponentParameter(34, "For", (Expression<Func<int>>)(() => _model!.SchemeTypeId));
                     cell.AddComponentParameter(35, "Label", "Scheme type");
                     cell.AddComponentParameter(36, "Value", _model!.SchemeTypeId);
@@ -194,7 +194,7 @@ public class EditSchemeDialog : ComponentBase
                 grid.AddAttribute(52, "ChildContent", (RenderFragment)(cell =>
                 {
                     cell.OpenComponent<FATextField<string>>(53);
-                    cell.AddComponentParameter(54, "Variant", FAVariant.Primary);
+                    cell.AddComponentParameter(54, "StyleVariant", FAVariant.Primary);
                     cell.AddComponentParameter(55, "For", (Expression<Func<string>>)(() => _model!.CompendiaCode!));
                     cell.AddComponentParameter(56, "Label", "Compendia code (Optional)");
                     cell.AddComponentParameter(57, "HelperText", "To add multiple compendia codes use a comma separated list i.e 'ABC1,DEF2'. Leave blank for none.");

@@ -34,6 +34,10 @@ public class FACheckBox<T> : MudBlazor.MudCheckBox<T>
         {
             values[nameof(ValueChanged)] = valueChanged;
         }
+        if (values.Remove("Text", out var text))
+        {
+            values[nameof(Label)] = text;
+        }
         return base.SetParametersAsync(ParameterView.FromDictionary(values));
     }
 

@@ -1,5 +1,10 @@
 using PELDERIX.ClientServices.Web.Client.Components.Management.Services.Edit;
 using PELDERIX.ClientServices.Web.Client.Components.Management.Services.View.Model.View;
+using PELDERIX.ClientServices.Web.Client.Utils.Services;
+using PELDERIX.Components;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Components;
+using MudBlazor;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Management.Services;
 

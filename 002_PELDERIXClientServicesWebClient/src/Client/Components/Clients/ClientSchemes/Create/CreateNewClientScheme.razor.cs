@@ -1,17 +1,13 @@
 using System.Net;
-using PELDERIX.Azure.Storage.Interfaces;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ClientSchemes.Create.Model;
 using PELDERIX.ClientServices.Web.Client.Components.Schemes.Create.Model;
-using PELDERIX.ClientServices.Web.Client.Documentation.Attributes;
 using PELDERIX.ClientServices.Web.Client.Enums;
-using PELDERIX.ClientServices.Web.Client.Extensions;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
 using PELDERIX.ClientServices.Web.Client.Services;
 using PELDERIX.ClientServices.Web.Client.Utils.Extensions;
 using PELDERIX.Components;
 using PELDERIX.Components.Utilities;
 using PELDERIX.Library.Abstracts;
-using PELDERIX.Library.Models.HttpClient;
 using PELDERIX.Library.Validation;
 using FluentValidation;
 using Microsoft.AspNetCore.Components;
@@ -130,7 +126,7 @@ public partial class CreateNewClientScheme
             { 
                 MudDialog.Close();
                 await ReloadTable.InvokeAsync();
-                Snackbar.Add($"Client Scheme successfully created and added!", Severity.Success);
+                Snackbar.Add($"Client Scheme successfully created and added!", MudBlazor.Severity.Success);
             }
           
         }

@@ -8,7 +8,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
-using static MudBlazor.CategoryTypes;
 using PELDERIX.Components;
 using PELDERIX.Components.Utilities;
 using PELDERIX.ClientServices.Web.Client.Components.ConfirmationDeleteDialog;

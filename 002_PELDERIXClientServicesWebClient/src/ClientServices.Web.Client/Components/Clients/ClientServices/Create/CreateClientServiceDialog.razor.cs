@@ -45,7 +45,7 @@ public class CreateClientServiceDialog : ComponentBase
     protected override async Task OnInitializedAsync()
     {
         HttpResponseMessage matchResponse =
-            await _authClient.GetAsync($"api/ClientService/Create/V1/{ClientId}", addAuthorizationHeaders: false);
+            await _authClient.GetAsync($"api/ClientService/Create/V1/{ClientId}");
         if (matchResponse.IsSuccessStatusCode)
         {
             var model = await matchResponse.Content.ReadFromJsonAsync<CreateClientService.Request>();
@@ -75,8 +75,7 @@ public class CreateClientServiceDialog : ComponentBase
     {
         var request = _model.Regenerate();
         request.ClientId = ClientId;
-        HttpResponseMessage response = await _authClient.PostAsJsonAsync("api/ClientService/Create/V1", request,
-            addAuthorizationHeaders: false);
+        HttpResponseMessage response = await _authClient.PostAsJsonAsync("api/ClientService/Create/V1", request);
 
         if (response.StatusCode == System.Net.HttpStatusCode.BadRequest)
         {
@@ -152,8 +151,7 @@ public class CreateClientServiceDialog : ComponentBase
 
         var url = $"api/Contract/ViewAllByClient/V1?clientId={ClientId}&pageSize=50";
         ViewAllContractsByClient.Response? matchResponse =
-            await _authClient.GetFromJsonAsync<ViewAllContractsByClient.Response>(url,
-                addAuthorizationHeaders: false);
+            await _authClient.GetFromJsonAsync<ViewAllContractsByClient.Response>(url);
 
         if (matchResponse is not null)
         {
@@ -412,11 +410,11 @@ public class CreateClientServiceDialog : ComponentBase
     public RenderFragment CreateContractDialogContent() => builder =>
     {
         builder.OpenComponent<CreateContractDialog>(0);
-        builder.AddAttributeWithType<EventCallback>(1, nameof(ReloadContractsTable),
+        builder.AddAttribute(1, nameof(ReloadContractsTable),
             EventCallback.Factory.Create(this, ReloadContractsTable));
-        builder.AddAttributeWithType<EventCallback<int>>(2, nameof(CreateContractDialog.SetNewContract),
+        builder.AddAttribute(2, nameof(CreateContractDialog.SetNewContract),
             EventCallback.Factory.Create<int>(this, SetNewContractAsync));
-        builder.AddAttributeWithType<int>(3, nameof(CreateContractDialog.ClientId),
+        builder.AddAttribute(3, nameof(CreateContractDialog.ClientId),
             ClientId);
         builder.CloseComponent();
     };

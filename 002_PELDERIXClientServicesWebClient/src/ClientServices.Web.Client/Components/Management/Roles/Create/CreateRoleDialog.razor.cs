@@ -116,7 +116,7 @@ public class CreateRoleDialog : ComponentBase
                 gridBuilder.AddComponentParameter(9, "ChildContent", (RenderFragment)(itemBuilder =>
                 {
                     itemBuilder.OpenComponent<FATextField<string>>(10);
-                    itemBuilder.AddComponentParameter(11, "Variant", FAVariant.Primary);
+                    itemBuilder.AddComponentParameter(11, "StyleVariant", FAVariant.Primary);
                     itemBuilder.AddComponentParameter(12, "For", (Expression<Func<string?>>)(() => model.Name));
                     itemBuilder.AddComponentParameter(13, "Label", "Name");
                     itemBuilder.AddComponentParameter(14, "Value", model.Name);
@@ -156,7 +156,7 @@ public class CreateRoleDialog : ComponentBase
                 gridBuilder.AddComponentParameter(39, "ChildContent", (RenderFragment)(itemBuilder =>
                 {
                     itemBuilder.OpenComponent<FATextField<string>>(40);
-                    itemBuilder.AddComponentParameter(41, "Variant", FAVariant.Primary);
+                    itemBuilder.AddComponentParameter(41, "StyleVariant", FAVariant.Primary);
                     itemBuilder.AddComponentParameter(42, "For", (Expression<Func<string?>>)(() => model.Description));
                     itemBuilder.AddComponentParameter(43, "Label", "Description");
                     itemBuilder.AddComponentParameter(44, "Value", model.Description);

@@ -3,7 +3,6 @@ using PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.View.Mo
 using PELDERIX.ClientServices.Web.Client.Components.Contacts.ContactLists.ContactListMember;
 using PELDERIX.ClientServices.Web.Client.Components.ConfirmationDeleteDialog;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
-using PELDERIX.ClientServices.Web.Client.Library.Common.Model;
 using PELDERIX.ClientServices.Web.Client.Utils.Services;
 using PELDERIX.Components;
 using PELDERIX.Library.Abstracts;

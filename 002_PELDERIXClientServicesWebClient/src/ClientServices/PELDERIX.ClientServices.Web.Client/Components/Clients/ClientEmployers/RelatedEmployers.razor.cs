@@ -7,13 +7,11 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 using System.Net.Http.Json;
-using static PELDERIX.ClientServices.Web.Client.Models.View.ViewClientModel;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ClientEmployers.Model.ViewAll;
 using PELDERIX.ClientServices.Web.Client.Components.Employers.RelatedEmployers.View.Model.View;
 using PELDERIX.ClientServices.Web.Client.Components.Employers.RelatedEmployers.View.Model.ViewAll;
 using PELDERIX.ClientServices.Web.Client.Components.ConfirmationDeleteDialog;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
-using PELDERIX.ClientServices.Web.Client.Components.Clients.SearchClient;
 using PELDERIX.ClientServices.Web.Client.Utils.Services;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientEmployers

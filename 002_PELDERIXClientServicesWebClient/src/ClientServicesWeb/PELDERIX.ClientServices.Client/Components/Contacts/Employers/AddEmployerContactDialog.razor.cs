@@ -1,5 +1,5 @@
 using PELDERIX.ClientServices.Web.Client.Components.Employers.EmployerContacts.Create;
-using PELDERIX.ClientServices.Web.Client.Components.Employers.EmployerContacts.Create.Model.CreateEmployerContact;
+using static PELDERIX.ClientServices.Web.Client.Components.Employers.EmployerContacts.Create.Model.CreateEmployerContact;
 using PELDERIX.ClientServices.Web.Client.Components.Employers.View.Model.View;
 using PELDERIX.ClientServices.Web.Client.Components.Employers.View.Model.ViewAll;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
@@ -7,7 +7,6 @@ using PELDERIX.ClientServices.Web.Client.Utils.Extensions;
 using PELDERIX.Components;
 using PELDERIX.Components.Utilities;
 using PELDERIX.Library.Extensions.CustomMudBlazor.Table;
-using PELDERIX.Library.Models.CustomMudBlazor.Table;
 using PELDERIX.Library.Validation;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;

@@ -3,7 +3,6 @@ using PELDERIX.ClientServices.Web.Client.Components.Clients.View.Model.ViewAll;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
 using PELDERIX.Components;
 using PELDERIX.Library.Extensions.CustomMudBlazor.Table;
-using PELDERIX.Library.Models.CustomMudBlazor.Table;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -1,4 +1,3 @@
-using PELDERIX.Library.Pagination;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientContracts.Model.ViewAllByClient
 {

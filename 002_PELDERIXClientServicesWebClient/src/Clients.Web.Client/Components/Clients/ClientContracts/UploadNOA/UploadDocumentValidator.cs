@@ -1,4 +1,4 @@
-using PELDERIX.ClientServices.Web.Client.Components.Clients.ClientServices.Document.Model.Upload.UploadDocument;
+using static PELDERIX.ClientServices.Web.Client.Components.Clients.ClientServices.Document.Model.Upload.UploadDocument;
 using PELDERIX.Library.Validation;
 using FluentValidation;
 

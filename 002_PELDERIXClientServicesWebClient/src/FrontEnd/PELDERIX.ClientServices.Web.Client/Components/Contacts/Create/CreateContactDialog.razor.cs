@@ -1,17 +1,13 @@
 using System.Net;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.View.Model.View;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.View.Model.ViewAll;
-using PELDERIX.ClientServices.Web.Client.Components.Contacts.Create.Model.CreateContact;
-using PELDERIX.ClientServices.Web.Client.Components.Employers.EmployerContacts.Create.Model.CreateEmployerContact;
-using PELDERIX.ClientServices.Web.Client.Components.Schemes.Trustees.Create.Model.CreateTrustee;
-using PELDERIX.ClientServices.Web.Client.Components.Schemes.Trustees.Create.Validation;
-using PELDERIX.ClientServices.Web.Client.Components.Schemes.Trustees.ViewAll.Model;
+using PELDERIX.ClientServices.Web.Client.Components.Contacts.Create.Model;
+using PELDERIX.ClientServices.Web.Client.Components.Employers.EmployerContacts.Create.Model;
+using PELDERIX.ClientServices.Web.Client.Components.Schemes.Trustees.Create.Model;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
 using PELDERIX.ClientServices.Web.Client.Utils.Extensions;
-using PELDERIX.ClientServices.Web.Common.Models.Responses;
 using PELDERIX.Components;
 using PELDERIX.Components.Utilities;
-using PELDERIX.Components.Validation;
 using PELDERIX.Library.Validation;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
@@ -217,14 +213,14 @@ public partial class CreateContactDialog
 
         if (IsEmployerSpecific)
         {
-            return b => { b.OpenComponent(0, typeof(Employers.EmployerContacts.ContactLists.EmployerContactLists));
+            return b => { b.OpenComponent(0, typeof(PELDERIX.ClientServices.Web.Client.Components.Employers.EmployerContacts.ContactLists.EmployerContactLists));
                 b.AddAttribute(1, "ContactId", contactId);
                 b.AddAttribute(2, "EmployerId", EmployerId ?? 0);
                 b.AddAttribute(3, "ReloadTable", EventCallback.Factory.Create(this, ReloadTable));
                 b.CloseComponent(); };
         }
 
-        return b => { b.OpenComponent(0, typeof(Schemes.Trustees.ContactLists.SchemeContactLists));
+        return b => { b.OpenComponent(0, typeof(PELDERIX.ClientServices.Web.Client.Components.Schemes.Trustees.ContactLists.SchemeContactLists));
             b.AddAttribute(1, "ContactId", contactId);
             b.AddAttribute(2, "SchemeId", SchemeId ?? 0);
             b.AddAttribute(3, "ReloadTable", EventCallback.Factory.Create(this, ReloadTable));

@@ -104,7 +104,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientSchemes.Cr
 
             if (validationResult)
             {
-                Snackbar.Add("Scheme successfully added.", Severity.Success);
+                Snackbar.Add("Scheme successfully added.", MudBlazor.Severity.Success);
                 await ReloadTable.InvokeAsync();
                 this.StateHasChanged();
             }

@@ -1,4 +1,3 @@
-using PELDERIX.ClientServices.Web.Client.Components.Clients.ClientServices.Contract.View;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ClientServices.View.Model;
 using PELDERIX.Components;
 using PELDERIX.Components.Utilities;

@@ -3,7 +3,7 @@ using PELDERIX.Components;
 using PELDERIX.Components.Utilities;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.Create;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.Edit;
-using PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.View.Model.View.ViewContactList;
+using static PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.View.Model.View.ViewContactList;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.View.Model.ViewAll;
 using PELDERIX.ClientServices.Web.Client.Components.ConfirmationDeleteDialog;
 using PELDERIX.ClientServices.Web.Client.HttpClients;

@@ -10,6 +10,7 @@ using PELDERIX.Components.Utilities;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
 using PELDERIX.ClientServices.Web.Client.Utils.Extensions;
 using PELDERIX.Library.Validation;
+using FluentValidation;
 using PELDERIX.ClientServices.Web.Client.Components.Generic;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.FinancialsFixedFee.Create.Model;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.FinancialsFixedFee.View.Model.ViewAll;
@@ -97,7 +98,7 @@ public class CreateFinancialsFixedFee : ComponentBase
 
         if (valid)
         {
-            _snackbar.Add("Financials fixed fee successfully added.", Severity.Success);
+            _snackbar.Add("Financials fixed fee successfully added.", MudBlazor.Severity.Success);
             await FinancialsFixedFeeAdded.InvokeAsync(_model.Year);
             _mudDialog.Close();
         }

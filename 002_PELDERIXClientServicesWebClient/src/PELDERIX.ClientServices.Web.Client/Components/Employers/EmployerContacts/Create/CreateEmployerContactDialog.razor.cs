@@ -4,12 +4,9 @@ using PELDERIX.ClientServices.Web.Client.Components.Employers.EmployerContacts.C
 using PELDERIX.ClientServices.Web.Client.Components.Employers.EmployerContacts.Create.Model;
 using PELDERIX.ClientServices.Web.Client.Components.Employers.EmployerContacts.Model.View;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
-using PELDERIX.ClientServices.Web.Client.Utilities;
 using PELDERIX.ClientServices.Web.Client.Utils.Extensions;
 using PELDERIX.Components;
 using PELDERIX.Components.Utilities;
-using PELDERIX.Library.Models.Forms;
-using PELDERIX.Library.Utilities;
 using PELDERIX.Library.Validation;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;

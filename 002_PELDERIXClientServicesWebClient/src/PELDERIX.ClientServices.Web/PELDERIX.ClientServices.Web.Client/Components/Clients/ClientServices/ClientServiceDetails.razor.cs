@@ -61,7 +61,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientServices
             _isViewOwn = _currentUser.IsViewOwn();
 
             _model = await _authClient.GetFromJsonAsync<ViewClientService.Response>(
-                $"api/ClientService/View/V1?clientid={ClientId}&clientserviceid={ClientServiceId}", isStateCounted: false);
+                $"api/ClientService/View/V1?clientid={ClientId}&clientserviceid={ClientServiceId}");
         }
 
         #endregion
@@ -96,7 +96,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientServices
         private async Task ReloadComponentAsync()
         {
             _model = await _authClient.GetFromJsonAsync<ViewClientService.Response>(
-                $"api/ClientService/View/V1?clientid={ClientId}&clientserviceid={ClientServiceId}", isStateCounted: false);
+                $"api/ClientService/View/V1?clientid={ClientId}&clientserviceid={ClientServiceId}");
 
             StateHasChanged();
             await UpdateClientServicesList.InvokeAsync();
@@ -136,8 +136,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientServices
         public async Task DownloadContentAsync()
         {
             var response = await _authClient.GetAsync(
-                $"api/Document/Download/V1?documentid={_model.Contract.DocumentId}&clientid={ClientId}",
-                isStateCounted: false
+                $"api/Document/Download/V1?documentid={_model.Contract.DocumentId}&clientid={ClientId}"
             );
 
             if (response.IsSuccessStatusCode)

@@ -1,4 +1,5 @@
 using PELDERIX.Library.Validation;
+using FluentValidation;
 using PELDERIX.ClientServices.Web.Client.Components.Contacts.ContactLists.ContactListMember.Model.Create;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists;

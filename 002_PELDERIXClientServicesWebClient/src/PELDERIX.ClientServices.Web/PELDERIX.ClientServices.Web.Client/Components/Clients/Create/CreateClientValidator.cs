@@ -1,5 +1,6 @@
 using PELDERIX.Library.Extensions.String;
 using PELDERIX.Library.Validation;
+using FluentValidation;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.Create.Model;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Clients.Create;

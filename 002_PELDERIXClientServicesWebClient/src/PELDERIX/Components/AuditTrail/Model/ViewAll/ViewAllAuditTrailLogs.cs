@@ -1,4 +1,3 @@
-using PELDERIX.Library.Pagination;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.AuditTrail.Model.ViewAll
 {

@@ -1,6 +1,5 @@
 using PELDERIX.ClientServices.Web.Client.Components.Employers.EmployerSchemes.View.Model.View;
 using PELDERIX.ClientServices.Web.Client.Components.Employers.EmployerSchemes.View.Model.ViewAll;
-using PELDERIX.ClientServices.Web.Client.Components.Schemes.Employers.CreateEmployerScheme;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
 using PELDERIX.ClientServices.Web.Client.Utils.Services;
 using PELDERIX.Components;
@@ -36,7 +35,7 @@ public class SchemeEmployers : ComponentBase
         _showTableLoading = true;
 
         var uri = $"api/EmployerScheme/ViewAll/ByScheme/V1?schemeId={SchemeId}&page={state.Page}&pageSize={state.PageSize}";
-        var result = await _authClient.GetFromJsonAsync<ViewAllEmployerSchemes.Response>(uri, showLoading: false);
+        var result = await _authClient.GetFromJsonAsync<ViewAllEmployerSchemes.Response>(uri);
 
         _showTableLoading = false;
 

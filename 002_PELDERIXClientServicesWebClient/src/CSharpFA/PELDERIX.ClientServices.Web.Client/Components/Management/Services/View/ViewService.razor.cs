@@ -1,4 +1,8 @@
+using PELDERIX.ClientServices.Web.Client.Components.Generic;
 using PELDERIX.ClientServices.Web.Client.Components.Management.Services.View.Model.View;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Components;
+using MudBlazor;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Management.Services.View;
 

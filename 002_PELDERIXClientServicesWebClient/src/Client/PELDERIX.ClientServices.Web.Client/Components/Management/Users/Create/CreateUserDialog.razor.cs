@@ -35,7 +35,7 @@ public class CreateUserDialog : ComponentBase
 
     protected override async Task OnInitializedAsync()
     {
-        var response = await _authClient.GetAsync("api/User/Create/V1", didSucceed: false);
+        var response = await _authClient.GetAsync("api/User/Create/V1");
 
         if (response.IsSuccessStatusCode)
         {
@@ -71,7 +71,7 @@ public class CreateUserDialog : ComponentBase
             _model.SecondaryRoleNames = _secondaryRoles.ToList();
         }
         var postModel = _model.Regenerate();
-        var response = await _authClient.PostAsJsonAsync("api/User/Create/V1", postModel, didSucceed: false);
+        var response = await _authClient.PostAsJsonAsync("api/User/Create/V1", postModel);
 
         if(response.StatusCode == HttpStatusCode.BadRequest)
         {

@@ -4,7 +4,6 @@ using PELDERIX.ClientServices.Web.Client.Components.Generic;
 using PELDERIX.ClientServices.Web.Client.Components.Management.Users.Model.View;
 using PELDERIX.ClientServices.Web.Client.Enums;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
-using PELDERIX.ClientServices.Web.Client.HttpClients.Base;
 using PELDERIX.ClientServices.Web.Client.Utils.Extensions;
 using PELDERIX.Components;
 using PELDERIX.Components.Utilities;
@@ -98,7 +97,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientTeam.Creat
             {
                 _mudDialog.Close();
                 await ReloadTable.InvokeAsync();
-                _snackbar.Add("Client team member successfully created.", Severity.Success);
+                _snackbar.Add("Client team member successfully created.", MudBlazor.Severity.Success);
             }
         }
 
@@ -184,7 +183,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientTeam.Creat
             form.CloseComponent();
 
             form.OpenComponent<FASelect<int>>(23);
-            form.AddAttribute(24, "Variant", FAVariant.Primary);
+            form.AddAttribute(24, "StyleVariant", FAVariant.Primary);
             form.AddAttribute(25, "For", (Expression<Func<int>>)(() => _model!.ClientRoleTypeId));
             form.AddAttribute(26, "Label", "Client role type");
             form.AddAttribute(27, "Value", _model!.ClientRoleTypeId);

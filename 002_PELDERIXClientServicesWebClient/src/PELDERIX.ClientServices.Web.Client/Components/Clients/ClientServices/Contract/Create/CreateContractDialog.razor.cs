@@ -126,7 +126,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientServices.C
             {
                 await ReloadContractsTable.InvokeAsync();
                 _mudDialog!.Close();
-                _snackbar!.Add("Contract successfully created.", Severity.Success);
+                _snackbar!.Add("Contract successfully created.", MudBlazor.Severity.Success);
             }
 
             StateHasChanged();

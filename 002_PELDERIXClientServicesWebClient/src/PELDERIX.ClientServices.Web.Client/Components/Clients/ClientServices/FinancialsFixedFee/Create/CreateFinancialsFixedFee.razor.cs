@@ -123,7 +123,7 @@ public class CreateFinancialsFixedFee : ComponentBase
                     gridBuilder.AddAttribute(9, "ChildContent", (RenderFragment)(itemBuilder =>
                     {
                         itemBuilder.OpenComponent<FATextField<int>>(10);
-                        itemBuilder.AddComponentParameter(11, "Variant", FAVariant.Tertiary);
+                        itemBuilder.AddComponentParameter(11, "StyleVariant", FAVariant.Tertiary);
                         itemBuilder.AddComponentParameter(12, "For", (Expression<Func<int>>)(() => _model.Year));
                         itemBuilder.AddComponentParameter(13, "Label", "Year:");
                         itemBuilder.AddComponentParameter(14, "Placeholder", "Year");
@@ -139,7 +139,7 @@ public class CreateFinancialsFixedFee : ComponentBase
                     gridBuilder.AddAttribute(21, "ChildContent", (RenderFragment)(itemBuilder =>
                     {
                         itemBuilder.OpenComponent<FATextField<decimal>>(22);
-                        itemBuilder.AddComponentParameter(23, "Variant", FAVariant.Tertiary);
+                        itemBuilder.AddComponentParameter(23, "StyleVariant", FAVariant.Tertiary);
                         itemBuilder.AddComponentParameter(24, "For", (Expression<Func<decimal>>)(() => _model.FixedFee));
                         itemBuilder.AddComponentParameter(25, "Label", "Fixed fee:");
                         itemBuilder.AddComponentParameter(26, "Placeholder", "Fixed fee");

@@ -125,7 +125,7 @@ public class EditFinancialsFixedFee : ComponentBase
                 gridBuilder.AddAttribute(9, "ChildContent", (RenderFragment)(itemBuilder =>
                 {
                     itemBuilder.OpenComponent<FATextField<int>>(10);
-                    itemBuilder.AddComponentParameter(11, "Variant", FAVariant.Tertiary);
+                    itemBuilder.AddComponentParameter(11, "StyleVariant", FAVariant.Tertiary);
                     itemBuilder.AddComponentParameter(12, "For", (Expression<Func<int>>)(() => _model.Year));
                     itemBuilder.AddComponentParameter(13, "Label", "Year:");
                     itemBuilder.AddComponentParameter(14, "Value", _model.Year);
@@ -140,7 +140,7 @@ public class EditFinancialsFixedFee : ComponentBase
                 gridBuilder.AddAttribute(20, "ChildContent", (RenderFragment)(itemBuilder =>
                 {
                     itemBuilder.OpenComponent<FATextField<decimal>>(21);
-                    itemBuilder.AddComponentParameter(22, "Variant", FAVariant.Tertiary);
+                    itemBuilder.AddComponentParameter(22, "StyleVariant", FAVariant.Tertiary);
                     itemBuilder.AddComponentParameter(23, "For", (Expression<Func<decimal>>)(() => _model.FixedFee));
                     itemBuilder.AddComponentParameter(24, "Label", "Fixed fee:");
                     itemBuilder.AddComponentParameter(25, "Value", _model.FixedFee);

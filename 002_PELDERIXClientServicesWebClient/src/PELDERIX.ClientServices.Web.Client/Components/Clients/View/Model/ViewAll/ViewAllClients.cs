@@ -10,7 +10,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.View.Model.ViewA
             public string? SearchTerm { get; set; }
             public int? ClientStatusId { get; set; }
             public int? OfficeId { get; set; }
-            public IEnumerable<ViewClient.Response>? Clients { get; set; }
+            public IEnumerable<View.ViewClient.Response>? Clients { get; set; }
             public int TotalCount { get; set; }
             public bool ShowMyClientsOnly { get; set; }
             public int? ContactId { get; set; }

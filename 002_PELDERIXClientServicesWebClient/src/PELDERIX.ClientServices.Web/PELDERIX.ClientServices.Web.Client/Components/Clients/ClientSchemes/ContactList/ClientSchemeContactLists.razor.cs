@@ -2,7 +2,6 @@ using PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.View.Model.View;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.View.Model.ViewAll;
 using PELDERIX.ClientServices.Web.Client.Components.Contacts.ContactLists.ContactListMember.Model.Create;
-using PELDERIX.ClientServices.Web.Client.Components.DataGridColumnHeaders.Filters;
 using PELDERIX.ClientServices.Web.Client.Enums;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
 using PELDERIX.ClientServices.Web.Client.Utils.Extensions;

@@ -2,6 +2,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.Edi
 
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.Edit.Model;
 using PELDERIX.Library.Validation;
+using FluentValidation;
 
 public class EditContactListValidator : AbstractFormValidator<EditContactList.Request>
 {

@@ -1,12 +1,10 @@
 namespace PELDERIX.ClientServices.Web.Client.Components.Clients.GDPR.View;
 
 using System.Net.Http.Json;
-using PELDERIX.ClientServices.Web.Client.AppStart;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
 using PELDERIX.ClientServices.Web.Client.Utils;
 using PELDERIX.ClientServices.Web.Client.Utils.Services;
 using PELDERIX.Components;
-using PELDERIX.Library;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Logging;

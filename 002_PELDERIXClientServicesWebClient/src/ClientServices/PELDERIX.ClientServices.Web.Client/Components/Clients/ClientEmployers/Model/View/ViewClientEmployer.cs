@@ -1,5 +1,3 @@
-using PELDERIX.Bases;
-using PELDERIX.ClientServices.Web.Client.Components.Clients.Model.View;
 using PELDERIX.ClientServices.Web.Client.Components.Employers.View.Model.View;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientEmployers.Model.View;

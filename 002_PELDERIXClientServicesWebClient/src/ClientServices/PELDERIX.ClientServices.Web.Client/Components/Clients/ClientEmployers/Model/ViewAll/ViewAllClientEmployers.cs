@@ -1,4 +1,3 @@
-using PELDERIX.Bases;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.ClientEmployers.Model.View;
 using PELDERIX.Library.Extensions.CustomMudBlazor.Requests;
 

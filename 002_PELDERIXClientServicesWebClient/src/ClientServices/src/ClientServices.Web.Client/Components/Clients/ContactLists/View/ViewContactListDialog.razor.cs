@@ -1,16 +1,9 @@
 using PELDERIX.ClientServices.Web.Client.Components.Contacts.ContactLists.ContactListMember.Model.Edit;
 using PELDERIX.ClientServices.Web.Client.Components.Contacts.ContactLists.ContactListMember.Model.View;
 using PELDERIX.ClientServices.Web.Client.Components.Contacts.ContactLists.ContactListMember.Model.ViewAll;
-using PELDERIX.ClientServices.Web.Client.Components.ContactLists.ContactListMember.Add;
-using PELDERIX.ClientServices.Web.Client.Components.ContactLists.ContactListMember.Delete;
-using PELDERIX.ClientServices.Web.Client.Components.ContactLists.ContactListMember.Model.GetEmailAddressesForContactListAndRecipientType;
-using PELDERIX.ClientServices.Web.Client.Constants;
 using PELDERIX.ClientServices.Web.Client.Enums;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
-using PELDERIX.ClientServices.Web.Client.Utilities.Rendering;
 using PELDERIX.Components;
-using PELDERIX.Components.Paginator;
-using PELDERIX.Components.Paginator.Model;
 using PELDERIX.Components.Shared;
 using PELDERIX.Components.Utilities;
 using PELDERIX.Library.Abstracts;

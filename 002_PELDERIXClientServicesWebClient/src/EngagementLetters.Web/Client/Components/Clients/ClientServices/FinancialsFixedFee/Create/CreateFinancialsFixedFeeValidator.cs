@@ -1,9 +1,10 @@
 using PELDERIX.ClientServices.Web.Client.Components.Clients.FinancialsFixedFee.Create.Model;
 using PELDERIX.Library.Validation;
+using FluentValidation;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientServices.FinancialsFixedFee.Create
 {
-	public class CreateFinancialsFixedFeeValidator : AbstractFormValidator<CreateFinancialsFixedFee.Request>
+	public class CreateFinancialsFixedFeeValidator : AbstractFormValidator<PELDERIX.ClientServices.Web.Client.Components.Clients.FinancialsFixedFee.Create.Model.CreateFinancialsFixedFee.Request>
 	{
 		public CreateFinancialsFixedFeeValidator()
 		{

@@ -6,7 +6,6 @@ using PELDERIX.Components.Utilities;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
-using Utilities.Extensions;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Clients.FinancialsFixedFee.View
 {

@@ -1,4 +1,3 @@
-using PELDERIX.Library.Models.RequestFilters;
 using PELDERIX.ClientServices.Web.Client.Components.Clients.FinancialsFixedFee.View.Model.View;
 
 namespace PELDERIX.ClientServices.Web.Client.Components.Clients.FinancialsFixedFee.View.Model.ViewAll;

@@ -89,7 +89,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Employers.EmployerVerifi
 
             if (result)
             {
-                _snackbar.Add("Employer successfully edited!", Severity.Success);
+                _snackbar.Add("Employer successfully edited!", MudBlazor.Severity.Success);
                 await EmployerVerificationUpdated.InvokeAsync();
             }
         }

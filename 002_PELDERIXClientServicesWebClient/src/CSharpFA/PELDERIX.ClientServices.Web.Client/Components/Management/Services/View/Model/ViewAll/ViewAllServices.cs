@@ -9,7 +9,7 @@ public class ViewAllServices
     public string? NameFilter { get; set; }
     public int? ServiceCategoryIdFilter { get; set; }
     public int? Page { get; set; }
-    public IEnumerable<ViewService.Response> Services { get; set; }
+    public IEnumerable<View.ViewService.Response> Services { get; set; }
     public int TotalCount { get; set; }
   }
 }

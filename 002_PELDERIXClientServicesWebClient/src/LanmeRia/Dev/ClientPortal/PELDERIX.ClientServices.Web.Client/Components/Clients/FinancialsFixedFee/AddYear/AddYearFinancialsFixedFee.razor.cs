@@ -143,7 +143,7 @@ public class AddYearFinancialsFixedFee : ComponentBase
             gridBuilder.AddComponentParameter(3, "ChildContent", (RenderFragment)(itemBuilder =>
             {
                 itemBuilder.OpenComponent<FATextField<decimal?>>(0);
-                itemBuilder.AddComponentParameter(1, "FAVariant", FAVariant.Primary);
+                itemBuilder.AddComponentParameter(1, "StyleVariant", FAVariant.Primary);
                 itemBuilder.AddComponentParameter(2, "For", (Expression<Func<decimal?>>)(() => _model.Percentage));
                 itemBuilder.AddComponentParameter(3, "Label", "Percentage:");
                 itemBuilder.AddComponentParameter(4, "Adornment", Adornment.End);

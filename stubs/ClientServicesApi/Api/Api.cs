@@ -1,0 +1,99 @@
+// Stand-in for the Client Services API: what every endpoint shares (the signed-in user, query values,
+// paging and sorting, validation errors as the app binds them).
+using System.Globalization;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+namespace ClientServicesApi.Api;
+
+public static class Api
+{
+    /// <summary>
+    /// The signed-in user's row, from the bearer token; null when there is none.
+    /// </summary>
+    public static JsonObject? User(this HttpContext context, Store store) =>
+        store.Where("Users", "email", SignIn.EmailFor(context.Request.Headers.Authorization.ToString().Replace("Bearer ", ""))).FirstOrDefault();
+
+    public static string? Text(this HttpRequest request, string name) =>
+        request.Query.FirstOrDefault(q => string.Equals(q.Key, name, StringComparison.OrdinalIgnoreCase)).Value.FirstOrDefault();
+
+    public static int? Int(this HttpRequest request, string name) =>
+        int.TryParse(request.Text(name), out var value) ? value : null;
+
+    public static bool Bool(this HttpRequest request, string name) =>
+        bool.TryParse(request.Text(name), out var value) && value;
+
+    public static async Task<JsonObject> Body(this HttpRequest request) =>
+        (await JsonNode.ParseAsync(request.Body))?.AsObject() ?? new JsonObject();
+
+    public static string? Str(this JsonObject row, string field) => row[field]?.ToString();
+
+    public static int Num(this JsonObject row, string field) =>
+        row[field] is JsonValue value && value.TryGetValue<int>(out var number) ? number : int.TryParse(row[field]?.ToString(), out number) ? number : 0;
+
+    public static bool Contains(this JsonObject row, string field, string? text) =>
+        string.IsNullOrWhiteSpace(text) || (row.Str(field) ?? "").Contains(text.Trim(), StringComparison.OrdinalIgnoreCase);
+
+    /// <summary>
+    /// A copy of the row with only the named fields (all when none are named).
+    /// </summary>
+    public static JsonObject Copy(this JsonObject row, params string[] fields)
+    {
+        var copy = new JsonObject();
+        foreach (var (key, value) in row)
+        {
+            if (fields.Length == 0 || fields.Contains(key, StringComparer.OrdinalIgnoreCase))
+            {
+                copy[key] = value?.DeepClone();
+            }
+        }
+        return copy;
+    }
+
+    /// <summary>
+    /// Copies the posted fields onto the row, keeping its id.
+    /// </summary>
+    public static JsonObject Update(this JsonObject row, JsonObject posted, params string[] fields)
+    {
+        foreach (var field in fields)
+        {
+            row[field] = posted[field]?.DeepClone();
+        }
+        return row;
+    }
+
+    /// <summary>
+    /// The page of rows the table asks for (0-based page, page size, sort label and direction), and their total.
+    /// </summary>
+    public static (JsonArray Items, int Total) Page(this HttpRequest request, IEnumerable<JsonObject> rows, Func<JsonObject, JsonObject>? shape = null)
+    {
+        var list = rows.ToList();
+        var label = request.Text("sortLabel");
+        if (!string.IsNullOrEmpty(label) && request.Text("sortDirection") is "Ascending" or "Descending")
+        {
+            var field = label.Replace("_field", "");
+            Func<JsonObject, object> key = row => row[field] is JsonValue value && value.GetValueKind() == JsonValueKind.Number
+                ? value.GetValue<decimal>()
+                : (object)(row[field]?.ToString() ?? "");
+            list = request.Text("sortDirection") == "Ascending"
+                ? list.OrderBy(key, Comparer<object>.Create(CompareKeys)).ToList()
+                : list.OrderByDescending(key, Comparer<object>.Create(CompareKeys)).ToList();
+        }
+
+        var page = request.Int("page") ?? 0;
+        var size = request.Int("pageSize") is > 0 and var pageSize ? pageSize : 10;
+        var items = new JsonArray(list.Skip(page * size).Take(size).Select(row => (JsonNode)(shape ?? (r => r.Copy()))(row)).ToArray());
+        return (items, list.Count);
+    }
+
+    private static int CompareKeys(object a, object b) =>
+        a is decimal x && b is decimal y ? x.CompareTo(y) : string.Compare(a.ToString(), b.ToString(), true, CultureInfo.InvariantCulture);
+
+    /// <summary>
+    /// A 400 carrying the failures as the app binds them to its form fields.
+    /// </summary>
+    public static IResult Invalid(params (string PropertyName, string ErrorMessage)[] failures) =>
+        Results.Json(failures.Select(f => new { propertyName = f.PropertyName, errorMessage = f.ErrorMessage }), statusCode: 400);
+
+    public static JsonArray Array(IEnumerable<JsonNode?> items) => new(items.Select(item => item?.DeepClone()).ToArray());
+}
