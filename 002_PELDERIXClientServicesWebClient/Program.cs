@@ -11,6 +11,11 @@ var builder = WebAssemblyHostBuilder.CreateDefault(args);
 builder.RootComponents.Add<App>("#app");
 builder.RootComponents.Add<HeadOutlet>("head::after");
 
+// The API and the sign-in service are addressed from configuration, relative to where the app is served.
+var appAddress = new Uri(builder.HostEnvironment.BaseAddress);
+builder.Configuration["ApiBaseAddress"] = new Uri(appAddress, builder.Configuration["ApiBaseAddress"]).ToString();
+builder.Configuration["Oidc:Authority"] = new Uri(appAddress, builder.Configuration["Oidc:Authority"]).ToString();
+
 Program.AddClientServices(builder.Services, builder.Configuration);
 
 await builder.Build().RunAsync();

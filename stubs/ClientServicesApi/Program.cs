@@ -38,6 +38,14 @@ public static class Host
 
         app.MapSignIn();
         app.MapUsers(store);
+        app.MapClients(store);
+        app.MapEmployers(store);
+        app.MapSchemes(store);
+        app.MapContacts(store);
+        app.MapManage(store);
+        app.MapClientRecords(store);
+        app.MapClientServices(store);
+        app.MapClientEmployers(store);
 
         app.Map("/api/{**path}", () => Results.NotFound());
         app.MapFallbackToFile("index.html");

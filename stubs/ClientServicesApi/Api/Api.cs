@@ -95,5 +95,25 @@ public static class Api
     public static IResult Invalid(params (string PropertyName, string ErrorMessage)[] failures) =>
         Results.Json(failures.Select(f => new { propertyName = f.PropertyName, errorMessage = f.ErrorMessage }), statusCode: 400);
 
+    /// <summary>
+    /// Logs what an add (before is null) or an edit changed in the named fields, as the audit trail shows it.
+    /// </summary>
+    public static void Audit(this Store store, JsonObject? doer, string table, JsonObject row, JsonObject? before, params string[] fields)
+    {
+        foreach (var field in fields.Where(f => before is null || before.Str(f) != row.Str(f)))
+        {
+            store.Add("Audit", new JsonObject
+            {
+                ["when"] = DateTime.Now,
+                ["table"] = table,
+                ["recordId"] = row.Num("id"),
+                ["property"] = char.ToUpperInvariant(field[0]) + field[1..],
+                ["value"] = row.Str(field) ?? "",
+                ["doerId"] = doer?.Str("id"),
+                ["actionId"] = before is null ? 1 : 2
+            });
+        }
+    }
+
     public static JsonArray Array(IEnumerable<JsonNode?> items) => new(items.Select(item => item?.DeepClone()).ToArray());
 }
