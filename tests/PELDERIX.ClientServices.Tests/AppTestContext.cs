@@ -61,7 +61,7 @@ public abstract class AppTestContext : MudTestContext
         public ValueTask<AccessTokenResult> RequestAccessToken() => RequestAccessToken(new AccessTokenRequestOptions());
 
         public ValueTask<AccessTokenResult> RequestAccessToken(AccessTokenRequestOptions options) =>
-            ValueTask.FromResult(new AccessTokenResult(AccessTokenResultStatus.Success, new AccessToken { Value = token(), Expires = DateTimeOffset.Now.AddHours(1) }, null, null));
+            ValueTask.FromResult(new AccessTokenResult(AccessTokenResultStatus.Success, new AccessToken { Value = token(), Expires = DateTimeOffset.Now.AddMinutes(1) }, null, null));
     }
 
     protected override async Task DisposeAllAsync()

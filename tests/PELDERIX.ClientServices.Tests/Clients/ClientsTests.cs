@@ -101,7 +101,7 @@ public class ClientsTests : AppTestContext
         RenderSidebar(client).Find("button:contains('Edit')").Click();
         dialogs.WaitForAssertion(() => dialogs.Find("input"));
         dialogs.FindAll("input")[0].Change("Acme Holdings");
-        dialogs.Find("button:contains('Update')").Click();
+        dialogs.WaitForElement("button:contains('Update')").Click();
 
         dialogs.WaitForAssertion(() => Assert.Equal("Acme Holdings", Store.Find("Clients", client["id"])!.Str("name")));
     }

@@ -45,7 +45,7 @@ public partial class ViewServiceSidebar
     {
       ["DialogContent"] = DeleteDialogPopupContent(
             $"api/Service/Delete/V1/{Service.Id}",
-            "Services")
+            "/manage/services")
     };
     _dialogService.Show<FADialog>("Are you sure?", parameters);
     return Task.CompletedTask;
