@@ -19,7 +19,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Schemes.SchemeMovement
         protected override async Task OnInitializedAsync()
         {
             var response = await _authClient.GetAsync($"api/SchemeMovement/ViewBySchemeId/V1/{SchemeId}");
-            var jsonString = response.Content.ReadAsStringAsync().Result;
+            var jsonString = await response.Content.ReadAsStringAsync();
             if (response.IsSuccessStatusCode && !string.IsNullOrEmpty(jsonString))
             {
                 var model = await response.Content.ReadFromJsonAsync<ViewSchemeMovement.Response>();

@@ -15,6 +15,7 @@ public class EditScheme
         public DateTime? DateLastVerified { get; set; }
         public int SchemeTypeId { get; set; }
         public int PrimaryMeansOfVerificationId { get; set; }
+        [System.Text.Json.Serialization.JsonIgnore]
         public PrimaryMeansOfVerification PrimaryMeansOfVerification => Enumeration.FromValue<PrimaryMeansOfVerification>(PrimaryMeansOfVerificationId);
         public string? CompendiaCode { get; set; }
         public bool ContractedOut { get; set; }
