@@ -62,6 +62,7 @@ public class SchemeTests : AppTestContext
         page.Find(".mud-card input").Change("beta");
         page.WaitForAssertion(() => Assert.Equal(["Beta DC Trust"], Names(page)));
         page.Find(".mud-card input").Change("");
+        page.WaitForAssertion(() => Assert.Equal(3, Names(page).Count()));
         await Choose(page, "Scheme type", Hybrid);
 
         page.WaitForAssertion(() => Assert.Equal(["Gamma Hybrid"], Names(page)));
