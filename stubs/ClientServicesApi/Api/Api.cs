@@ -67,14 +67,16 @@ public static class Api
     /// </summary>
     public static (JsonArray Items, int Total) Page(this HttpRequest request, IEnumerable<JsonObject> rows, Func<JsonObject, JsonObject>? shape = null)
     {
-        var list = rows.ToList();
+        var list = rows.Select(shape ?? (row => row.Copy())).ToList();
         var label = request.Text("sortLabel");
         if (!string.IsNullOrEmpty(label) && request.Text("sortDirection") is "Ascending" or "Descending")
         {
             var field = label.Replace("_field", "");
-            Func<JsonObject, object> key = row => row[field] is JsonValue value && value.GetValueKind() == JsonValueKind.Number
-                ? value.GetValue<decimal>()
-                : (object)(row[field]?.ToString() ?? "");
+            Func<JsonObject, object> key = row => row.FirstOrDefault(p => string.Equals(p.Key, field, StringComparison.OrdinalIgnoreCase)).Value switch
+            {
+                JsonValue value when value.GetValueKind() == JsonValueKind.Number => value.GetValue<decimal>(),
+                var value => value?.ToString() ?? ""
+            };
             list = request.Text("sortDirection") == "Ascending"
                 ? list.OrderBy(key, Comparer<object>.Create(CompareKeys)).ToList()
                 : list.OrderByDescending(key, Comparer<object>.Create(CompareKeys)).ToList();
@@ -82,8 +84,7 @@ public static class Api
 
         var page = request.Int("page") ?? 0;
         var size = request.Int("pageSize") is > 0 and var pageSize ? pageSize : 10;
-        var items = new JsonArray(list.Skip(page * size).Take(size).Select(row => (JsonNode)(shape ?? (r => r.Copy()))(row)).ToArray());
-        return (items, list.Count);
+        return (new JsonArray(list.Skip(page * size).Take(size).ToArray<JsonNode?>()), list.Count);
     }
 
     private static int CompareKeys(object a, object b) =>
