@@ -256,7 +256,7 @@ public class Employers : ComponentBase
 
         if (_employerTypeId > 0)
         {
-            url += $"&employeeTypeId={_employerTypeId}";
+            url += $"&employerTypeId={_employerTypeId}";
         }
 
         if (!string.IsNullOrEmpty(_employerNameSearch))
