@@ -88,7 +88,7 @@ public partial class AddContactListMember
             _showTableLoading = false;
             return new TableData<ViewContactList.Response>()
             {
-                TotalItems = data.ContactLists.Count(),
+                TotalItems = data.TotalCount,
                 Items = data.ContactLists
             };
         }

@@ -174,11 +174,9 @@ public class ViewContactSidebar : ComponentBase
                 __builder2.CloseComponent();
             }
             __builder2.OpenComponent<FACheckBox<bool>>(70);
-            __builder2.AddComponentParameter(71, "Value", true);
-            __builder2.AddComponentParameter(72, "Field", (Expression<Func<bool>>)(() => Contact.InviteToClientConference));
-            __builder2.AddComponentParameter(73, "FieldValue", Contact.InviteToClientConference);
-            __builder2.AddAttribute(74, "FieldValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => Contact.InviteToClientConference = __value, Contact.InviteToClientConference)));
-            __builder2.AddAttribute(75, "HelpText", (RenderFragment)(__builder3 => {
+            __builder2.AddComponentParameter(71, "Value", Contact.InviteToClientConference);
+            __builder2.AddAttribute(74, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => Contact.InviteToClientConference = __value, Contact.InviteToClientConference)));
+            __builder2.AddAttribute(75, "ChildContent", (RenderFragment)(__builder3 => {
                 __builder3.OpenComponent<MudText>(76);
                 __builder3.AddComponentParameter(77, "Typo", Typo.body1);
                 __builder3.AddAttribute(78, "ChildContent", (RenderFragment)(__builder4 =>
@@ -190,11 +188,9 @@ public class ViewContactSidebar : ComponentBase
             __builder2.CloseComponent();
             __builder2.AddMarkupContent(80, "\r\n        ");
             __builder2.OpenComponent<FACheckBox<bool>>(81);
-            __builder2.AddComponentParameter(82, "Value", true);
-            __builder2.AddComponentParameter(83, "Field", (Expression<Func<bool>>)(() => Contact.InviteToSocialEvents));
-            __builder2.AddComponentParameter(84, "FieldValue", Contact.InviteToSocialEvents);
-            __builder2.AddAttribute(85, "FieldValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => Contact.InviteToSocialEvents = __value, Contact.InviteToSocialEvents)));
-            __builder2.AddAttribute(86, "HelpText", (RenderFragment)(__builder3 => {
+            __builder2.AddComponentParameter(82, "Value", Contact.InviteToSocialEvents);
+            __builder2.AddAttribute(85, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => Contact.InviteToSocialEvents = __value, Contact.InviteToSocialEvents)));
+            __builder2.AddAttribute(86, "ChildContent", (RenderFragment)(__builder3 => {
                 __builder3.OpenComponent<MudText>(87);
                 __builder3.AddComponentParameter(88, "Typo",  Typo.body1 );
                 __builder3.AddAttribute(89, "ChildContent", (RenderFragment)(__builder4 =>
