@@ -131,7 +131,7 @@ public class EmployerTests : AppTestContext
             .Select(tr => string.Join(" ", tr.QuerySelectorAll("td").Take(2).Select(td => td.TextContent))));
     }
 
-    [Fact(Skip = "Waits on the Contacts area: api/ContactList/ViewAllByEmployer/V1 and api/ContactListMember/Create/V1 (Api/Contacts.cs)")]
+    [Fact]
     public async Task A_contact_is_linked_and_offered_the_contact_lists_of_the_employers_clients()
     {
         await SignInAsync("edit.own@company.example");
