@@ -5,6 +5,11 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using MudBlazor;
 using PELDERIX.ClientServices.Web.Client.Components.Contacts.ContactLists;
+using PELDERIX.ClientServices.Web.Client.Components.Contacts.Create;
+using PELDERIX.ClientServices.Web.Client.Components.Contacts.Employers;
+using PELDERIX.ClientServices.Web.Client.Components.Contacts.Referrals;
+using PELDERIX.ClientServices.Web.Client.Components.Contacts.Schemes;
+using PELDERIX.Components;
 using PELDERIX.ClientServices.Web.Client.Components.Contacts.View;
 using PELDERIX.ClientServices.Web.Client.Components.Contacts.View.Model.View;
 using PELDERIX.ClientServices.Web.Client.HttpClients;
@@ -157,5 +162,75 @@ public class ContactsTests : AppTestContext
         Click(dialogs, "Yes");
         tab.WaitForAssertion(() => Assert.DoesNotContain("Trustee board", tab.Markup));
         Assert.Empty(Store.Where("ContactListMembers", "contactListId", board));
+    }
+
+    private IRenderedComponent<MudDialogProvider> OpenCreateContactDialog(string parameter, int id)
+    {
+        var dialogs = Render<MudDialogProvider>();
+        RenderFragment content = builder =>
+        {
+            builder.OpenComponent<CreateContactDialog>(0);
+            builder.AddComponentParameter(1, parameter, id);
+            builder.AddComponentParameter(2, "DontRedirect", true);
+            builder.CloseComponent();
+        };
+        dialogs.InvokeAsync(() => Services.GetRequiredService<IDialogService>().Show<FADialog>("Create Contact", new DialogParameters { ["DialogContent"] = content }));
+        var inputs = Inputs(dialogs);
+        inputs[0].Change("Tom");
+        inputs[1].Change("Trent");
+        inputs[2].Change("tom@example.com");
+        Click(dialogs, "Create");
+        return dialogs;
+    }
+
+    [Theory]
+    [InlineData("SchemeId", "Schemes", "Trustees", "schemeId")]
+    [InlineData("EmployerId", "Employers", "EmployerContacts", "employerId")]
+    public async Task A_contact_created_for_a_scheme_or_employer_is_linked_to_it(string parameter, string table, string links, string field)
+    {
+        await SignInAsync("edit.own@company.example");
+        var owner = Store.Add(table, new JsonObject { ["name"] = "Acme", ["employerTypeId"] = 1, ["schemeTypeId"] = 1 }).Num("id");
+
+        var dialogs = OpenCreateContactDialog(parameter, owner);
+
+        dialogs.WaitForAssertion(() => Assert.Equal(
+            Store.Where("Contacts", "email", "tom@example.com").Single().Num("id"),
+            Store.Where(links, field, owner).Single().Num("contactId")));
+    }
+
+    [Fact]
+    public async Task The_contacts_employers_and_schemes_show_and_are_removed()
+    {
+        await SignInAsync("edit.own@company.example");
+        var id = AddContact("Tom", "Trent", "tom@example.com");
+        var employer = Store.Add("Employers", new JsonObject { ["name"] = "Acme Advisers", ["employerTypeId"] = 3, ["employerTypeOfBusinessId"] = 1 }).Num("id");
+        var scheme = Store.Add("Schemes", new JsonObject { ["name"] = "Acme Pension Scheme", ["schemeTypeId"] = 1 }).Num("id");
+        Store.Add("EmployerContacts", new JsonObject { ["employerId"] = employer, ["contactId"] = id });
+        Store.Add("Trustees", new JsonObject { ["schemeId"] = scheme, ["contactId"] = id, ["isChairOfBoard"] = false });
+        var dialogs = Render<MudDialogProvider>();
+        var employers = Render<ContactEmployers>(ps => ps.Add(t => t.ContactId, id));
+        var schemes = Render<ContactSchemes>(ps => ps.Add(t => t.ContactId, id));
+
+        employers.WaitForAssertion(() => Row(employers, "Acme Advisers").QuerySelectorAll("button").Last().Click());
+        Click(dialogs, "Yes");
+        schemes.WaitForAssertion(() => Row(schemes, "Acme Pension Scheme").QuerySelectorAll("button").Last().Click());
+        Click(dialogs, "Yes");
+
+        dialogs.WaitForAssertion(() => Assert.Empty(Store.Table("Trustees")));
+        Assert.Empty(Store.Table("EmployerContacts"));
+    }
+
+    [Fact]
+    public async Task Referrals_list_the_clients_the_contact_referred()
+    {
+        await SignInAsync("edit.own@company.example");
+        var id = AddContact("Ann", "Archer", "ann@example.com");
+        Store.Add("Clients", new JsonObject { ["irisCode"] = "ACM01", ["name"] = "Acme Holdings", ["clientStatusId"] = 1, ["officeId"] = 1, ["sourceId"] = 2, ["individualReferrerId"] = id });
+        Store.Add("Clients", new JsonObject { ["irisCode"] = "BET01", ["name"] = "Beta", ["clientStatusId"] = 1, ["officeId"] = 1, ["sourceId"] = 1 });
+
+        var referrals = Render<ContactReferrals>(ps => ps.Add(t => t.ContactId, id));
+
+        referrals.WaitForAssertion(() => Assert.Contains("Acme Holdings", referrals.Markup));
+        Assert.DoesNotContain("Beta", referrals.Markup);
     }
 }
