@@ -213,11 +213,12 @@ public class ContactsTests : AppTestContext
 
         employers.WaitForAssertion(() => Row(employers, "Acme Advisers").QuerySelectorAll("button").Last().Click());
         Click(dialogs, "Yes");
+        dialogs.WaitForAssertion(() => Assert.Empty(Store.Table("EmployerContacts")));
+        dialogs.WaitForAssertion(() => Assert.Empty(dialogs.FindAll("button")));
         schemes.WaitForAssertion(() => Row(schemes, "Acme Pension Scheme").QuerySelectorAll("button").Last().Click());
         Click(dialogs, "Yes");
 
         dialogs.WaitForAssertion(() => Assert.Empty(Store.Table("Trustees")));
-        Assert.Empty(Store.Table("EmployerContacts"));
     }
 
     [Fact]

@@ -180,7 +180,7 @@ public class SchemeTests : AppTestContext
         await SignInAsync("edit.own@company.example");
         var scheme = Scheme("Acme Pension Scheme");
         var ann = Row("Contacts", ("firstname", "Ann"), ("surname", "Archer"), ("email", "ann@example.org"));
-        var dialogs = Render<MudDialogProvider>();
+        var dialogs = Render<MudDialogProvider>(ps => ps.Add(p => p.CloseButton, true));
         var tab = Render<SchemeTrustees>(ps => ps.Add(p => p.SchemeId, scheme.Num("id")));
 
         tab.WaitForAssertion(() => Click(tab, "Add"));
@@ -188,14 +188,16 @@ public class SchemeTests : AppTestContext
         dialogs.FindAll("tr").Last(tr => tr.TextContent.Contains("Ann")).QuerySelector("button")!.Click();
         dialogs.WaitForAssertion(() => Assert.Equal(ann.Num("id"), Assert.Single(Store.Table("Trustees")).Num("contactId")));
         var trustee = Store.Table("Trustees")[0];
+        dialogs.Find(".mud-button-close").Click();
 
-        // Rendered afresh: the dialog reloads the tab only after the ContactList API (another area's) has answered.
-        tab = Render<SchemeTrustees>(ps => ps.Add(p => p.SchemeId, scheme.Num("id")));
         tab.WaitForAssertion(() => Assert.Contains("Ann Archer", tab.Markup));
-        tab.Find("tbody input[type=checkbox]").Change(true);
+        tab.WaitForAssertion(() => tab.Find("tbody input[type=checkbox]").Change(true));
         tab.WaitForAssertion(() => Assert.Equal("true", trustee.Str("isChairOfBoard")));
 
+        tab = Render<SchemeTrustees>(ps => ps.Add(p => p.SchemeId, scheme.Num("id")));
+        tab.WaitForAssertion(() => Assert.Contains("Ann Archer", tab.Markup));
         Click(tab, "Remove");
+        dialogs.WaitForElement("button:contains('Yes')");
         dialogs.WaitForAssertion(() => Click(dialogs, "Yes"));
         dialogs.WaitForAssertion(() => Assert.Empty(Store.Table("Trustees")));
     }
