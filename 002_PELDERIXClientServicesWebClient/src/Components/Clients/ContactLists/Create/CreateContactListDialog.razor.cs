@@ -222,6 +222,7 @@ public class CreateContactListDialog : ComponentBase
     {
         builder.OpenComponent<ViewContactListDialog>(58);
         builder.AddComponentParameter(59, "ContactListId", contactListId);
+        builder.AddComponentParameter(60, "ReloadContactListsTable", ReloadContactListsTable);
         builder.CloseComponent();
     };
     #endregion

@@ -53,7 +53,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.Vie
 
             if (!string.IsNullOrEmpty(_contactNameSearch))
             {
-                uri = uri + "&name=" + _contactNameSearch;
+                uri = uri + "&name=" + Uri.EscapeDataString(_contactNameSearch);
             }
 
             var contactListMembersViewModel = await _authClient.GetFromJsonAsync<ViewAllContactListMembers.Response>(uri, false);
@@ -96,6 +96,13 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.Vie
             };
 
             await _authClient.PostAsJsonAsync("api/ContactListMember/Edit/V1", contactListMember, false);
+            await ReloadContactListsTable.InvokeAsync();
+        }
+
+        private async Task MembersChangedAsync()
+        {
+            await ReloadContactListMembersAsync();
+            await ReloadContactListsTable.InvokeAsync();
         }
 
         private void NavigateTo(int contactId)
@@ -123,14 +130,14 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.Vie
         {
             builder.OpenComponent<global::PELDERIX.ClientServices.Web.Client.Components.ConfirmationDeleteDialog.ConfirmationDeleteDialog>(0);
             builder.AddComponentParameter(1, "Uri", uri);
-            builder.AddComponentParameter(2, "EventCallback", EventCallback.Factory.Create(this, ReloadContactListMembersAsync));
+            builder.AddComponentParameter(2, "EventCallback", EventCallback.Factory.Create(this, MembersChangedAsync));
             builder.CloseComponent();
         };
 
         public RenderFragment OpenAddContactDialogContent() => builder =>
         {
             builder.OpenComponent<AddContactListMemberDialog>(0);
-            builder.AddComponentParameter(1, "ReloadTable", EventCallback.Factory.Create(this, ReloadContactListMembersAsync));
+            builder.AddComponentParameter(1, "ReloadTable", EventCallback.Factory.Create(this, MembersChangedAsync));
             builder.AddComponentParameter(2, "EmailRecipientType", _selectedEmailRecipientType);
             builder.AddComponentParameter(3, "ContactListId", ContactListId);
             builder.CloseComponent();
