@@ -36,14 +36,14 @@ public static class ClientRecords
     private static JsonArray FreeUsers(Store store, string table, int clientId) =>
         Api.Array(store.Table("Users")
             .Where(u => u["isEnabled"]?.GetValue<bool>() ?? true)
-            .Where(u => !store.Where(table, "clientId", clientId).Any(link => link.Str("userId") == u.Str("id")))
+            .Where(u => Link(store, table, u.Str("id"), clientId) is null)
             .Select(u => (JsonNode?)Users.View(store, u)));
 
     private static List<(string, string)> UserFailures(Store store, string table, JsonObject posted, string already)
     {
         var failures = new List<(string, string)>();
         if (store.Find("Users", posted.Str("userId")) is null) failures.Add(("User", "Please select a user."));
-        else if (store.Where(table, "clientId", posted.Num("clientId")).Any(link => link.Str("userId") == posted.Str("userId"))) failures.Add(("User", already));
+        else if (Link(store, table, posted.Str("userId"), posted.Num("clientId")) is not null) failures.Add(("User", already));
         return failures;
     }
 
@@ -53,8 +53,11 @@ public static class ClientRecords
         return failures.Count > 0 ? Api.Invalid([.. failures]) : null;
     }
 
-    private static JsonObject? Member(Store store, string? userId, int? clientId) =>
-        store.Where("ClientTeams", "clientId", clientId ?? 0).FirstOrDefault(link => link.Str("userId") == userId);
+    /// <summary>
+    /// The user's row in a conflict or team table of the client.
+    /// </summary>
+    private static JsonObject? Link(Store store, string table, string? userId, int? clientId) =>
+        store.Where(table, "clientId", clientId ?? 0).FirstOrDefault(link => link.Str("userId") == userId);
 
     private static JsonObject GdprForm(Store store, int clientId, JsonObject? gdpr)
     {
@@ -167,13 +170,13 @@ public static class ClientRecords
         });
 
         app.MapGet("api/ClientTeam/Edit/V1", (HttpRequest request) =>
-            Member(store, request.Text("userId"), request.Int("clientId")) is { } member
+            Link(store, "ClientTeams", request.Text("userId"), request.Int("clientId")) is { } member
                 ? Results.Json(member.Copy(["userId", "clientId", .. TeamFields])) : Results.NotFound());
 
         app.MapPost("api/ClientTeam/Edit/V1", async (HttpRequest request) =>
         {
             var posted = await request.Body();
-            if (Member(store, posted.Str("userId"), posted.Num("clientId")) is not { } member) return Results.NotFound();
+            if (Link(store, "ClientTeams", posted.Str("userId"), posted.Num("clientId")) is not { } member) return Results.NotFound();
             if (InvalidRoleType(posted, []) is { } invalid) return invalid;
             member.Update(posted, TeamFields);
             return Results.Ok();
