@@ -155,7 +155,7 @@ public partial class CreateEmployerDialog : ComponentBase
                 _editContext.NotifyValidationStateChanged();
             }
 
-            return false;
+            return response.IsSuccessStatusCode;
         }
 
         return true;
@@ -176,7 +176,7 @@ public partial class CreateEmployerDialog : ComponentBase
                 _editContext.NotifyValidationStateChanged();
             }
 
-            return false;
+            return response.IsSuccessStatusCode;
         }
 
         return true;

@@ -209,7 +209,7 @@ public class CreateClientEmployerSchemeDialog : ComponentBase
                 __builder3.CloseComponent();
 
                 __builder3.OpenComponent<FAServerTable<ViewEmployerScheme.Response>>(14);
-                __builder3.AddAttribute(15, "ReloadFunc", new Func<TableState, Task<TableData<ViewEmployerScheme.Response>>>(ServerReload));
+                __builder3.AddAttribute(15, "ServerData", new Func<TableState, Task<TableData<ViewEmployerScheme.Response>>>(ServerReload));
                 __builder3.AddAttribute(16, "Loading", _showTableLoading);
                 __builder3.AddAttribute(17, "Color", Color.Transparent);
                 __builder3.AddAttribute(18, "GridClass", "mb-4");
@@ -290,7 +290,7 @@ public class CreateClientEmployerSchemeDialog : ComponentBase
         {
             __builder2.OpenComponent<CreateEmployerDialog>(0);
             __builder2.AddAttribute(1, "SchemeId", (int?)SchemeId);
-            __builder2.AddAttribute(2, "DialogRef", DialogRef);
+            __builder2.AddAttribute(2, "ReloadTable", ReloadTable);
             __builder2.CloseComponent();
         };
     }

@@ -61,7 +61,6 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientSchemes
         }
         private Task OpenCreateClientSchemeTrusteeDialog()
         {
-            _mudDialog.Close();
             var parameters = new DialogParameters()
             {
                 { "DialogContent", ViewCreateTrustee() }

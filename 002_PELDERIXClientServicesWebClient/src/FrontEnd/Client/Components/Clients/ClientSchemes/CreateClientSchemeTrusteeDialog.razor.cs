@@ -309,6 +309,7 @@ public class CreateClientSchemeTrusteeDialog : ComponentBase
             builder.AddComponentParameter(76, "ClientId", ClientId);
             builder.AddComponentParameter(77, "SchemeId", (int?)SchemeId);
             builder.AddComponentParameter(78, "IsClientSpecific", true);
+            builder.AddComponentParameter(79, "ReloadTable", ReloadTable);
             builder.CloseComponent();
         };
     }

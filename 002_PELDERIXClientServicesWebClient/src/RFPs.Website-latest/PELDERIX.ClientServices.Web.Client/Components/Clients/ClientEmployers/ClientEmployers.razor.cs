@@ -56,7 +56,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientEmployers
 
             if (!string.IsNullOrEmpty(_searchTerm))
             {
-                url += $"&searchTerm={_searchTerm}";
+                url += $"&searchTerm={Uri.EscapeDataString(_searchTerm)}";
             }
             var response = await _authClient.GetFromJsonAsync<ViewAllClientEmployers.Response>(url);
 

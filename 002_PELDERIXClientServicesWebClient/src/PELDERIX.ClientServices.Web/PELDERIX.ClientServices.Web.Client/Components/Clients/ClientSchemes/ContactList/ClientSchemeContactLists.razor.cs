@@ -87,7 +87,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientSchemes.Co
                 formBuilder.OpenComponent<FAServerTable<Response>>(14);
                 formBuilder.AddComponentParameter(15, "Loading", _showTableLoading);
                 formBuilder.AddComponentParameter(16, "LoadingProgressColor", Color.Transparent);
-                formBuilder.AddComponentParameter(17, "NoRecordsText", "No contact lists found. Trustee has already been added to all available contact lists.");
+                formBuilder.AddComponentParameter(17, "NoRecordsFoundText", "No contact lists found. Trustee has already been added to all available contact lists.");
                 formBuilder.AddComponentParameter(18, "Breakpoint", Breakpoint.Sm);
                 formBuilder.AddComponentParameter(19, "Class", "mb-4");
                 formBuilder.AddComponentParameter(20, "ServerData", new Func<TableState, Task<TableData<Response>>>(ServerReload));
