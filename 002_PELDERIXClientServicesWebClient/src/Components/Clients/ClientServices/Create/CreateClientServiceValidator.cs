@@ -25,5 +25,9 @@ public class CreateClientServiceValidator : AbstractFormValidator<CreateClientSe
 		RuleFor(x => x.ContractId).NotEmpty().WithMessage("Please upload or select a contract.");
 
 		RuleFor(x => x.Frequency).GreaterThan(0).WithMessage("Please enter a frequency value.");
+
+		RuleFor(x => x.ServiceFrequencyTypeId).NotEqual(0).WithMessage("Please select a frequency type.");
+
+		RuleFor(x => x.DPRoleId).NotEqual(0).WithMessage("Please select a DP role.");
 	}
 }

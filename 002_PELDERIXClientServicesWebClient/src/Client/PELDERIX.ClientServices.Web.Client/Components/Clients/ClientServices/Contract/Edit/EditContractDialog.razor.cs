@@ -63,7 +63,7 @@ public class EditContractDialog : ComponentBase
             await contractResponse.Content.ReadFromJsonAsync<ClientContract.Edit.EditContract.Request>();
 
             _model = response;
-            _model.DateOfContract = DateTime.Now;
+            _model.DateOfContract ??= DateTime.Now;
 
             _editContext = new EditContext(_model);
             _editContext.OnValidationRequested += ValidateAllAsync;
