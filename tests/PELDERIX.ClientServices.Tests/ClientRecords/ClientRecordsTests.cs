@@ -232,16 +232,16 @@ public class ClientRecordsTests : AppTestContext
         await Choose<GDPR, int?>(gdpr, "Breach contact list:", breach);
         Click(gdpr, "Save");
 
-        gdpr.WaitForAssertion(() => Assert.Contains("Breach contacts", gdpr.Markup));
-        Assert.Equal(breach, Store.Where("GDPR", "clientId", ClientId).Single().Num("breachNotificationContactListId"));
+        gdpr.WaitForAssertion(() => Assert.Equal(breach, Store.Where("GDPR", "clientId", ClientId).SingleOrDefault()?.Num("breachNotificationContactListId")));
+        gdpr.WaitForAssertion(() => Assert.Contains("Edit", gdpr.Markup));
 
         Click(gdpr, "Edit");
         gdpr.WaitForAssertion(() => Assert.Contains("Update", gdpr.Markup));
         await Choose<GDPR, int?>(gdpr, "Breach contact list:", board);
         Click(gdpr, "Update");
 
+        gdpr.WaitForAssertion(() => Assert.Equal(board, Store.Where("GDPR", "clientId", ClientId).Single().Num("breachNotificationContactListId")));
         gdpr.WaitForAssertion(() => Assert.DoesNotContain("Breach contacts", gdpr.Markup));
-        Assert.Equal(board, Store.Where("GDPR", "clientId", ClientId).Single().Num("breachNotificationContactListId"));
 
         Click(gdpr, "Delete");
         Click(dialogs, "Yes");

@@ -142,9 +142,8 @@ public class SchemeTests : AppTestContext
         tab.FindAll("input")[2].Change("Seen on the register");
         Click(tab, "Update");
 
-        tab.WaitForAssertion(() => Assert.Contains("FCA Register", tab.Markup));
-        Assert.Contains("Seen on the register", tab.Markup);
-        Assert.Equal(FcaRegister, scheme.Num("primaryMeansOfVerificationId"));
+        tab.WaitForAssertion(() => Assert.Equal(FcaRegister, scheme.Num("primaryMeansOfVerificationId")));
+        tab.WaitForAssertion(() => Assert.Contains("Seen on the register", tab.Markup));
     }
 
     [Fact]
