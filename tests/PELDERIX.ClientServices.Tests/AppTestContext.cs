@@ -6,6 +6,8 @@ using Microsoft.AspNetCore.Components.WebAssembly.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.AspNetCore.Components;
+using PELDERIX.Components;
 
 namespace PELDERIX.ClientServices.Tests;
 
@@ -48,6 +50,15 @@ public abstract class AppTestContext : MudTestContext
         _authorization.SetClaims(user.Claims.Where(c => c.Type != ClaimTypes.Role && c.Type != "name").ToArray());
         _authorization.SetRoles(user.FindAll(ClaimTypes.Role).Select(c => c.Value).ToArray());
         return user;
+    }
+
+    /// <summary>
+    /// Picks a value in the app's select with that label, as a user's choice does.
+    /// </summary>
+    protected static Task Choose<TComponent, T>(IRenderedComponent<TComponent> within, string label, T value) where TComponent : class, IComponent
+    {
+        var select = within.FindComponents<FASelect<T>>().First(s => s.Instance.Label == label);
+        return select.InvokeAsync(() => select.Instance.ValueChanged.InvokeAsync(value));
     }
 
     private class HostEnvironment : IWebAssemblyHostEnvironment

@@ -34,12 +34,6 @@ public class ClientRecordsTests : AppTestContext
     private static IElement Row<T>(IRenderedComponent<T> within, string text) where T : IComponent =>
         within.FindAll("tr").Last(r => r.TextContent.Contains(text));
 
-    private static Task Choose<TComponent, T>(IRenderedComponent<TComponent> within, string label, T value) where TComponent : class, IComponent
-    {
-        var select = within.FindComponents<FASelect<T>>().Single(s => s.Instance.Label == label);
-        return select.InvokeAsync(() => select.Instance.ValueChanged.InvokeAsync(value));
-    }
-
     private static async Task ChooseUser<T>(IRenderedComponent<T> within, string name) where T : class, IComponent
     {
         var dropdown = within.WaitForComponent<FASearchableDropdown<ViewUser.Response>>();

@@ -36,9 +36,6 @@ public class ClientServicesTests : AppTestContext
     private JsonObject AddFee(JsonObject clientService, int year, decimal fee) =>
         Store.Add("FixedFees", new JsonObject { ["clientId"] = _clientId, ["clientServiceId"] = clientService.Num("id"), ["serviceId"] = clientService.Num("serviceId"), ["year"] = year, ["fixedFee"] = fee });
 
-    private static Task Choose<TComponent>(IRenderedComponent<TComponent> scope, string label, int value) where TComponent : class, IComponent =>
-        scope.InvokeAsync(() => scope.FindComponents<FASelect<int>>().Single(s => s.Instance.Label == label).Instance.ValueChanged.InvokeAsync(value));
-
     /// <summary>
     /// Clicks the element once it is there, in one step with finding it, as the tables re-render while they load.
     /// </summary>

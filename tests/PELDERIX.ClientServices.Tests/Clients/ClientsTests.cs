@@ -15,9 +15,6 @@ public class ClientsTests : AppTestContext
     private JsonObject AddClient(string irisCode, string name, int statusId = 1) =>
         Store.Add("Clients", new JsonObject { ["irisCode"] = irisCode, ["name"] = name, ["clientStatusId"] = statusId, ["officeId"] = 1, ["sourceId"] = 1, ["isVerified"] = false });
 
-    private static Task Choose<TComponent, T>(IRenderedComponent<TComponent> scope, string label, T value) where TComponent : class, IComponent =>
-        scope.InvokeAsync(() => scope.FindComponents<FASelect<T>>().Single(s => s.Instance.Label == label).Instance.ValueChanged.InvokeAsync(value));
-
     private IRenderedComponent<MudDialogProvider> OpenClientsCreateDialog()
     {
         var dialogs = Render<MudDialogProvider>();

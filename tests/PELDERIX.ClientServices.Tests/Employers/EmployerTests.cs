@@ -47,12 +47,6 @@ public class EmployerTests : AppTestContext
         return page;
     }
 
-    private static async Task Choose<T>(IRenderedComponent<IComponent> within, string label, T value)
-    {
-        var select = within.FindComponents<FASelect<T>>().First(s => s.Instance.Label == label);
-        await select.InvokeAsync(() => select.Instance.ValueChanged.InvokeAsync(value));
-    }
-
     [Fact]
     public async Task The_list_filters_by_employer_type()
     {

@@ -13,9 +13,6 @@ namespace PELDERIX.ClientServices.Tests.Manage;
 
 public class ManageTests : AppTestContext
 {
-    private static Task Choose<TComponent, T>(IRenderedComponent<TComponent> scope, string label, T value) where TComponent : class, IComponent =>
-        scope.InvokeAsync(() => scope.FindComponents<FASelect<T>>().Single(s => s.Instance.Label == label).Instance.ValueChanged.InvokeAsync(value));
-
     private static string[] Column(IRenderedComponent<IComponent> page, string label) =>
         page.FindAll($"td[data-label={label}]").Select(td => td.TextContent.Trim()).ToArray();
 

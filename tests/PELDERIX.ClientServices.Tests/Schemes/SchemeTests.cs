@@ -35,12 +35,6 @@ public class SchemeTests : AppTestContext
     private static void Click(IRenderedComponent<IComponent> within, string text) =>
         within.FindAll("button").First(b => b.TextContent.Trim().Equals(text, StringComparison.OrdinalIgnoreCase)).Click();
 
-    private static async Task Choose(IRenderedComponent<IComponent> within, string label, int value)
-    {
-        var select = within.FindComponents<FASelect<int>>().First(s => s.Instance.Label == label);
-        await select.InvokeAsync(() => select.Instance.ValueChanged.InvokeAsync(value));
-    }
-
     private static IEnumerable<string> Names(IRenderedComponent<IComponent> page) =>
         page.FindAll("td[data-label=Name]").Select(td => td.TextContent.Trim());
 
