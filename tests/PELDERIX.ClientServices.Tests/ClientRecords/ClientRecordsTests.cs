@@ -76,7 +76,7 @@ public class ClientRecordsTests : AppTestContext
         Click(dialogs, "Add Contact");
         dialogs.WaitForAssertion(() => Row(dialogs, "ann@example.com").QuerySelector("button")!.Click());
         dialogs.WaitForAssertion(() => Assert.Contains("Ann Archer", dialogs.Find(".mud-drop-item").TextContent));
-        Assert.Equal(2, Store.Where("ContactListMembers", "contactListId", list).Single().Num("emailRecipientTypeId"));
+        dialogs.WaitForAssertion(() => Assert.Equal(2, Store.Where("ContactListMembers", "contactListId", list).Single().Num("emailRecipientTypeId")));
 
         dialogs.Find(".mud-drop-item").TriggerEvent("ondragstart", new DragEventArgs());
         dialogs.Find(".mud-drop-zone[identifier=BCC]").TriggerEvent("ondrop", new DragEventArgs());

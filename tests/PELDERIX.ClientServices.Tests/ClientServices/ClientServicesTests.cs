@@ -165,8 +165,8 @@ public class ClientServicesTests : AppTestContext
         await fees.InvokeAsync(() => FeeRow(fees, "Scheme actuary").QuerySelectorAll("button").Last().Click());
         await fees.InvokeAsync(() => fees.Find("tr input").Change("1500"));
         await fees.InvokeAsync(() => fees.Find("tr input").Closest("tr")!.QuerySelector("button")!.Click());
+        fees.WaitForAssertion(() => Assert.Equal("1500", fee.Str("fixedFee")));
         fees.WaitForAssertion(() => Assert.Contains($"{1500m:N2}", Column(fees, "Fixed fee").Single()));
-        Assert.Equal("1500", fee.Str("fixedFee"));
 
         await fees.InvokeAsync(() => FeeRow(fees, "Scheme actuary").QuerySelector("button")!.Click());
         await Click(dialogs, "button:contains('Yes')");

@@ -118,7 +118,7 @@ public class EmployerTests : AppTestContext
         Click(dialogs.FindAll("button"), "Update");
 
         page.WaitForAssertion(() => Assert.Contains("Information and communication", page.Markup));
-        Assert.Equal(Software, employer.Num("subSectorId"));
+        page.WaitForAssertion(() => Assert.Equal(Software, employer.Num("subSectorId")));
         page.FindAll("svg").Where(svg => svg.TextContent.Contains("Audit trail")).ElementAt(1).Click();
         dialogs.WaitForAssertion(() => Assert.Contains("Updated", dialogs.Markup));
         Assert.Equal(["Updated 523", "Created 75"], dialogs.FindAll("tbody tr")
@@ -232,7 +232,7 @@ public class EmployerTests : AppTestContext
         Click(page.FindAll(".mud-tabs-panels button"), "Update");
 
         page.WaitForAssertion(() => Assert.Contains("FCA Register", page.Find(".mud-tabs-panels").TextContent), TimeSpan.FromSeconds(10));
-        Assert.Equal(PrimaryMeansOfVerification.FCA_REGISTER.Value, employer.Num("primaryMeansOfVerificationId"));
+        page.WaitForAssertion(() => Assert.Equal(PrimaryMeansOfVerification.FCA_REGISTER.Value, employer.Num("primaryMeansOfVerificationId")));
         Assert.Equal("UK", employer.Str("uboResidency"));
     }
 

@@ -118,7 +118,7 @@ public class SchemeTests : AppTestContext
         Click(dialogs, "Update");
 
         page.WaitForAssertion(() => Assert.Contains("Acme Retirement Plan", page.Find(".mud-card").TextContent));
-        Assert.Equal("Acme Retirement Plan", scheme.Str("name"));
+        page.WaitForAssertion(() => Assert.Equal("Acme Retirement Plan", scheme.Str("name")));
         Assert.Contains(Store.Table("Audit"), log => log.Str("property") == "Name" && log.Str("value") == "Acme Retirement Plan" && log.Num("actionId") == 2);
     }
 
