@@ -151,6 +151,17 @@ public static class Manage
             return Results.Ok();
         });
 
+        // A deleted user is kept, soft-deleted: disabled, so the sign-in refuses them.
+        app.MapPost("api/User/Delete/V1/{userId}", (string userId) =>
+        {
+            if (store.Find("Users", userId) is not { } user)
+            {
+                return Results.NotFound();
+            }
+            user["isEnabled"] = false;
+            return Results.Ok();
+        });
+
         app.MapGet("api/Role/ViewAll/V1", (HttpRequest request) =>
         {
             var rows = store.Table("Roles").Where(r => r.Contains("name", request.Text("nameFilter")));

@@ -1,3 +1,4 @@
+using System.Net;
 using System.Security.Claims;
 using System.Text.Json.Nodes;
 using ClientServicesApi.Api;
@@ -86,6 +87,21 @@ public class ManageTests : AppTestContext
         var nina = await SignInAsync("nina.new@company.example");
 
         Assert.Equal(["View Own"], nina.FindAll(ClaimTypes.Role).Select(c => c.Value));
+    }
+
+    [Fact]
+    public async Task A_user_deleted_on_the_users_page_is_disabled_and_refused()
+    {
+        await SignInAsync("admin@company.example");
+        var dialogs = Render<MudDialogProvider>();
+        var page = Render<ManageUsers>();
+        page.WaitForAssertion(() => page.FindAll("tr").Single(tr => tr.TextContent.Contains("view.own@company.example")).QuerySelectorAll("button")[2].Click());
+        dialogs.WaitForElement("button:contains('Yes')").Click();
+        page.WaitForAssertion(() => Assert.Contains("Disabled", page.FindAll("tr").Single(tr => tr.TextContent.Contains("view.own@company.example")).TextContent));
+
+        var refused = await Assert.ThrowsAsync<HttpRequestException>(() => SignInAsync("view.own@company.example"));
+
+        Assert.Equal(HttpStatusCode.Locked, refused.StatusCode);
     }
 
     [Fact]
