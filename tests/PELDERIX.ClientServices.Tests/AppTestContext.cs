@@ -61,6 +61,18 @@ public abstract class AppTestContext : MudTestContext
         return select.InvokeAsync(() => select.Instance.ValueChanged.InvokeAsync(value));
     }
 
+    /// <summary>
+    /// Clicks the first button of that text once it is there.
+    /// </summary>
+    protected static void Click<T>(IRenderedComponent<T> within, string text) where T : IComponent =>
+        within.WaitForAssertion(() => within.FindAll("button").First(b => b.TextContent.Trim().Equals(text, StringComparison.OrdinalIgnoreCase)).Click());
+
+    /// <summary>
+    /// The last table row naming the text.
+    /// </summary>
+    protected static AngleSharp.Dom.IElement Row<T>(IRenderedComponent<T> within, string text) where T : IComponent =>
+        within.FindAll("tr").Last(r => r.TextContent.Contains(text));
+
     private class HostEnvironment : IWebAssemblyHostEnvironment
     {
         public string Environment => "Development";

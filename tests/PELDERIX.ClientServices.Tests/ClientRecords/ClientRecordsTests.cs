@@ -28,12 +28,6 @@ public class ClientRecordsTests : AppTestContext
         return Store.Add("ContactListMembers", new JsonObject { ["contactListId"] = listId, ["contactId"] = contact, ["emailRecipientTypeId"] = type }).Num("id");
     }
 
-    private static void Click<T>(IRenderedComponent<T> within, string text) where T : IComponent =>
-        within.WaitForAssertion(() => within.FindAll("button").First(b => b.TextContent.Trim().Equals(text, StringComparison.OrdinalIgnoreCase)).Click());
-
-    private static IElement Row<T>(IRenderedComponent<T> within, string text) where T : IComponent =>
-        within.FindAll("tr").Last(r => r.TextContent.Contains(text));
-
     private static async Task ChooseUser<T>(IRenderedComponent<T> within, string name) where T : class, IComponent
     {
         var dropdown = within.WaitForComponent<FASearchableDropdown<ViewUser.Response>>();

@@ -22,17 +22,11 @@ public class ContactsTests : AppTestContext
     private int AddContact(string firstname, string surname, string email) =>
         Store.Add("Contacts", new JsonObject { ["firstname"] = firstname, ["surname"] = surname, ["email"] = email }).Num("id");
 
-    private static void Click<T>(IRenderedComponent<T> cut, string text) where T : IComponent =>
-        cut.WaitForAssertion(() => cut.FindAll("button").First(b => b.TextContent.Trim().Equals(text, StringComparison.OrdinalIgnoreCase)).Click());
-
     private static IReadOnlyList<IElement> Inputs<T>(IRenderedComponent<T> cut) where T : IComponent
     {
         cut.WaitForAssertion(() => Assert.True(cut.FindAll("input").Count > 2));
         return cut.FindAll("input");
     }
-
-    private static IElement Row<T>(IRenderedComponent<T> cut, string text) where T : IComponent =>
-        cut.FindAll("tr").Last(r => r.TextContent.Contains(text));
 
     private string Uri => Services.GetRequiredService<NavigationManager>().Uri;
 

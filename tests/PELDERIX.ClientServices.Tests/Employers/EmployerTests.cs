@@ -33,9 +33,6 @@ public class EmployerTests : AppTestContext
     private static void Click(IEnumerable<IElement> buttons, string text) =>
         buttons.First(e => e.TextContent.Trim().Equals(text, StringComparison.OrdinalIgnoreCase)).Click();
 
-    private static IElement Row(IRenderedComponent<IComponent> within, string text) =>
-        within.FindAll("tr").Last(tr => tr.TextContent.Contains(text));
-
     /// <summary>
     /// The employer's page once its first tab has loaded.
     /// </summary>

@@ -32,9 +32,6 @@ public class SchemeTests : AppTestContext
         return Store.Add(table, row);
     }
 
-    private static void Click(IRenderedComponent<IComponent> within, string text) =>
-        within.FindAll("button").First(b => b.TextContent.Trim().Equals(text, StringComparison.OrdinalIgnoreCase)).Click();
-
     private static IEnumerable<string> Names(IRenderedComponent<IComponent> page) =>
         page.FindAll("td[data-label=Name]").Select(td => td.TextContent.Trim());
 
@@ -111,7 +108,7 @@ public class SchemeTests : AppTestContext
         var scheme = Scheme("Acme Pension Scheme");
         var dialogs = Render<MudDialogProvider>();
         var page = ViewPage(scheme);
-        page.WaitForAssertion(() => Click(page, "Edit"));
+        Click(page, "Edit");
 
         dialogs.WaitForAssertion(() => Assert.Contains("Update", dialogs.Markup));
         dialogs.FindAll("input")[0].Change("Acme Retirement Plan");
@@ -147,9 +144,9 @@ public class SchemeTests : AppTestContext
         var scheme = Scheme("Acme Pension Scheme");
         var dialogs = Render<MudDialogProvider>();
         var page = ViewPage(scheme);
-        page.WaitForAssertion(() => Click(page, "Delete"));
+        Click(page, "Delete");
 
-        dialogs.WaitForAssertion(() => Click(dialogs, "Yes"));
+        Click(dialogs, "Yes");
 
         dialogs.WaitForAssertion(() => Assert.EndsWith("/Schemes", Uri));
         Assert.Empty(Store.Table("Schemes"));
@@ -176,7 +173,7 @@ public class SchemeTests : AppTestContext
         var dialogs = Render<MudDialogProvider>(ps => ps.Add(p => p.CloseButton, true));
         var tab = Render<SchemeTrustees>(ps => ps.Add(p => p.SchemeId, scheme.Num("id")));
 
-        tab.WaitForAssertion(() => Click(tab, "Add"));
+        Click(tab, "Add");
         dialogs.WaitForAssertion(() => Assert.Contains("ann@example.org", dialogs.Markup));
         dialogs.FindAll("tr").Last(tr => tr.TextContent.Contains("Ann")).QuerySelector("button")!.Click();
         dialogs.WaitForAssertion(() => Assert.Equal(ann.Num("id"), Assert.Single(Store.Table("Trustees")).Num("contactId")));
@@ -191,7 +188,7 @@ public class SchemeTests : AppTestContext
         tab.WaitForAssertion(() => Assert.Contains("Ann Archer", tab.Markup));
         Click(tab, "Remove");
         dialogs.WaitForElement("button:contains('Yes')");
-        dialogs.WaitForAssertion(() => Click(dialogs, "Yes"));
+        Click(dialogs, "Yes");
         dialogs.WaitForAssertion(() => Assert.Empty(Store.Table("Trustees")));
     }
 
