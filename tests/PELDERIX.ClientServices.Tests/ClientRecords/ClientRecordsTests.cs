@@ -160,6 +160,24 @@ public class ClientRecordsTests : AppTestContext
     }
 
     [Fact]
+    public async Task The_next_page_of_conflicts_shows_the_rows_after_the_first_ten()
+    {
+        await SignInAsync("admin@company.example");
+        for (var i = 1; i <= 11; i++)
+        {
+            Store.Add("Users", new JsonObject { ["id"] = $"u-page{i}", ["firstname"] = "Paged", ["surname"] = $"User{i:00}", ["email"] = $"page{i}@company.example" });
+            Store.Add("Conflicts", new JsonObject { ["clientId"] = ClientId, ["userId"] = $"u-page{i}" });
+        }
+        var conflicts = Render<Conflicts>(ps => ps.Add(c => c.ClientId, ClientId));
+        conflicts.WaitForAssertion(() => Assert.Contains("User10", conflicts.Markup));
+
+        conflicts.Find(".mud-table-pagination-actions button:nth-last-child(2)").Click();
+
+        conflicts.WaitForAssertion(() => Assert.Contains("User11", conflicts.Markup));
+        Assert.DoesNotContain("User01", conflicts.Markup);
+    }
+
+    [Fact]
     public async Task A_team_member_is_added_edited_and_removed()
     {
         await SignInAsync("admin@company.example");

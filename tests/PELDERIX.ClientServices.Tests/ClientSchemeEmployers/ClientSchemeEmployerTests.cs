@@ -234,7 +234,7 @@ public class ClientSchemeEmployerTests : AppTestContext
 
         Click(page, "Employers", "Alpha Ltd");
         dialogs.WaitForAssertion(() => Click(dialogs, "Add", dialog: "Related employers"));
-        dialogs.WaitForAssertion(() => Click(dialogs, "Add", "Bravo plc", "Add employer scheme"));
+        dialogs.WaitForAssertion(() => Click(dialogs, "Add", "Bravo plc", "Create related employer"));
 
         dialogs.WaitForAssertion(() => Assert.Contains("Bravo plc", Dialog(dialogs, "Related employers").TextContent));
         Assert.Equal(alpha.Num("id"), Assert.Single(Store.Table("ClientEmployers")).Num("employerId"));

@@ -145,6 +145,26 @@ public class ClientServicesTests : AppTestContext
     }
 
     [Fact]
+    public async Task Edit_with_the_contract_date_ticked_takes_it_as_the_start_date()
+    {
+        var dialogs = await SignInWithClientAsync();
+        var contract = AddContract("2024-03-04T00:00:00");
+        var clientService = AddClientService(1);
+        clientService["contractId"] = contract.Num("id");
+        clientService["contactListId"] = Store.Add("ContactLists", new JsonObject { ["clientId"] = _clientId, ["name"] = "Trustee board" }).Num("id");
+        var tab = Render<ClientServicesTab>(ps => ps.Add(t => t.ClientId, _clientId));
+        await Click(tab, "button:contains('View')");
+        await Click(dialogs, "button:contains('Edit')");
+        dialogs.WaitForElement("button:contains('Update')");
+
+        var useContractDate = dialogs.FindComponents<FACheckBox<bool>>().Single(c => c.Markup.Contains("Use date of contract"));
+        await dialogs.InvokeAsync(() => useContractDate.Instance.ValueChanged.InvokeAsync(true));
+        await Click(dialogs, "button:contains('Update')");
+
+        dialogs.WaitForAssertion(() => Assert.StartsWith("2024-03-04", clientService.Str("startDate")));
+    }
+
+    [Fact]
     public async Task A_fixed_fee_is_added_edited_inline_and_deleted()
     {
         var dialogs = await SignInWithClientAsync();

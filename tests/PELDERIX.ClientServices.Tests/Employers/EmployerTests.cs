@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.Json.Nodes;
 using AngleSharp.Dom;
 using ClientServicesApi.Api;
@@ -231,6 +232,24 @@ public class EmployerTests : AppTestContext
         page.WaitForAssertion(() => Assert.Contains("FCA Register", page.Find(".mud-tabs-panels").TextContent), TimeSpan.FromSeconds(10));
         page.WaitForAssertion(() => Assert.Equal(PrimaryMeansOfVerification.FCA_REGISTER.Value, employer.Num("primaryMeansOfVerificationId")));
         Assert.Equal("UK", employer.Str("uboResidency"));
+    }
+
+    [Fact]
+    public async Task A_date_typed_day_first_is_kept_under_a_US_culture()
+    {
+        CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
+        await SignInAsync("verifier@company.example");
+        var employer = Employer("Acme Widgets", Client);
+        var page = ViewPage(employer);
+        Click(page.FindAll(".mud-tab"), "Verification");
+        page.WaitForAssertion(() => Assert.Contains("This employer is not verified.", page.Markup));
+        Click(page.FindAll(".mud-tabs-panels button"), "Edit");
+        page.WaitForAssertion(() => Assert.Contains("Date last verified", page.Markup));
+
+        page.Find(".mud-tabs-panels input").Change("14/11/2026");
+        Click(page.FindAll(".mud-tabs-panels button"), "Update");
+
+        page.WaitForAssertion(() => Assert.StartsWith("2026-11-14", employer.Str("dateLastVerified")), TimeSpan.FromSeconds(10));
     }
 
     [Theory]

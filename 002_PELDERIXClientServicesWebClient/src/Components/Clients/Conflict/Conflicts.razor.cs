@@ -47,7 +47,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.Conflict
 		private async Task<TableData<ViewConflict.Response>> ServerReloadAsync(TableState state)
 		{
 			_showTableLoading = true;
-			var uri = $"api/Conflict/ViewAll/ByClient/V1?clientId={ClientId}&sortDirection={state.SortDirection}&sortLabel={state.SortLabel}&pageSize={state.PageSize}";
+			var uri = $"api/Conflict/ViewAll/ByClient/V1?clientId={ClientId}&sortDirection={state.SortDirection}&sortLabel={state.SortLabel}&page={state.Page}&pageSize={state.PageSize}";
 
 			if (!string.IsNullOrEmpty(_searchFilter))
 				uri += $"&searchFilter={Uri.EscapeDataString(_searchFilter)}";

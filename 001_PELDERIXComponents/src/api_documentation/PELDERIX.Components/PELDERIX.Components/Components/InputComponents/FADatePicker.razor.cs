@@ -19,7 +19,7 @@ public class FADatePicker : MudBlazor.MudDatePicker
     {
         base.Editable = true;
         base.Class = StyleVariant is null ? "" : StyleVariant.Name;
-        base.DateFormat = base.DateFormat is null ? "dd/MM/yyyy" : base.DateFormat;
+        base.DateFormat = parameters.TryGetValue<string>(nameof(DateFormat), out var dateFormat) ? dateFormat : "dd/MM/yyyy";
 
         return base.SetParametersAsync(parameters);
     }

@@ -60,7 +60,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientEmployers
                 [nameof(FADialog.DialogContent)] = ViewCreateRelatedEmployer(),
             };
 
-            _dialogService.Show<FADialog>("Add employer scheme", parameters);
+            _dialogService.Show<FADialog>("Create related employer", parameters);
             return Task.CompletedTask;
         }
 

@@ -145,7 +145,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Contacts.Employers
             {
                 _mudDialog.Close();
 
-                _snackbar.Add("Scheme successfully added.", Severity.Success);
+                _snackbar.Add("Employer successfully added.", Severity.Success);
 
                 await ReloadTable.InvokeAsync();
             }

@@ -93,6 +93,10 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientServices.E
 
         private async Task SubmitAsync()
         {
+            if (_useContractStartDate == true)
+            {
+                _model!.StartDate = _contracts.SingleOrDefault(x => x.Id == _model.ContractId)?.DateOfContract;
+            }
             var isValid = _editContext!.Validate();
             if (isValid)
             {
