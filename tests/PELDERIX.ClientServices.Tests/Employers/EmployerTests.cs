@@ -214,17 +214,26 @@ public class EmployerTests : AppTestContext
         page.WaitForAssertion(() => Assert.Contains("ACM01", page.Find(".mud-tabs-panels").TextContent), TimeSpan.FromSeconds(10));
     }
 
-    [Fact]
-    public async Task Verification_is_saved_by_a_Client_Verifier()
+    /// <summary>
+    /// The employer's verification edit form, opened by a Client Verifier from the Verification tab.
+    /// </summary>
+    private async Task<IRenderedComponent<ViewEmployer>> VerificationFormAsync(JsonObject employer)
     {
         await SignInAsync("verifier@company.example");
-        var employer = Employer("Acme Widgets", Client);
         var page = ViewPage(employer);
-
         Click(page.FindAll(".mud-tab"), "Verification");
         page.WaitForAssertion(() => Assert.Contains("This employer is not verified.", page.Markup));
         Click(page.FindAll(".mud-tabs-panels button"), "Edit");
         page.WaitForAssertion(() => Assert.Contains("Primary means of verification", page.Markup));
+        return page;
+    }
+
+    [Fact]
+    public async Task Verification_is_saved_by_a_Client_Verifier()
+    {
+        var employer = Employer("Acme Widgets", Client);
+        var page = await VerificationFormAsync(employer);
+
         await Choose(page, "Primary means of verification", PrimaryMeansOfVerification.FCA_REGISTER.Value);
         page.FindAll(".mud-tabs-panels input").Last(i => i.GetAttribute("type") == "text").Change("UK");
         Click(page.FindAll(".mud-tabs-panels button"), "Update");
@@ -238,13 +247,8 @@ public class EmployerTests : AppTestContext
     public async Task A_date_typed_day_first_is_kept_under_a_US_culture()
     {
         CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
-        await SignInAsync("verifier@company.example");
         var employer = Employer("Acme Widgets", Client);
-        var page = ViewPage(employer);
-        Click(page.FindAll(".mud-tab"), "Verification");
-        page.WaitForAssertion(() => Assert.Contains("This employer is not verified.", page.Markup));
-        Click(page.FindAll(".mud-tabs-panels button"), "Edit");
-        page.WaitForAssertion(() => Assert.Contains("Date last verified", page.Markup));
+        var page = await VerificationFormAsync(employer);
 
         page.Find(".mud-tabs-panels input").Change("14/11/2026");
         Click(page.FindAll(".mud-tabs-panels button"), "Update");
