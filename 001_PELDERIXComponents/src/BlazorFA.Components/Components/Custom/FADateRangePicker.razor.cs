@@ -26,7 +26,8 @@ namespace PELDERIX.Components
         }
         public override Task SetParametersAsync(ParameterView parameters)
         {
-            Class = StyleVariant == null ?  "" : StyleVariant.Name;
+            var styleVariant = parameters.TryGetValue<FAVariant>(nameof(StyleVariant), out var incomingVariant) ? incomingVariant : StyleVariant;
+            Class = styleVariant == null ?  "" : styleVariant.Name;
             return base.SetParametersAsync(parameters);
         }
     }
