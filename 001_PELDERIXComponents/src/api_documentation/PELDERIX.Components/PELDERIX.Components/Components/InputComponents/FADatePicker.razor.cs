@@ -18,7 +18,8 @@ public class FADatePicker : MudBlazor.MudDatePicker
     public override Task SetParametersAsync(Microsoft.AspNetCore.Components.ParameterView parameters)
     {
         base.Editable = true;
-        base.Class = StyleVariant is null ? "" : StyleVariant.Name;
+        var styleVariant = parameters.TryGetValue<FAVariant>(nameof(StyleVariant), out var incomingVariant) ? incomingVariant : StyleVariant;
+        base.Class = styleVariant is null ? "" : styleVariant.Name;
         base.DateFormat = parameters.TryGetValue<string>(nameof(DateFormat), out var dateFormat) ? dateFormat : "dd/MM/yyyy";
 
         return base.SetParametersAsync(parameters);
