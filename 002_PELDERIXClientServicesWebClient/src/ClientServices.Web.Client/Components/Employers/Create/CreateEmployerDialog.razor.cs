@@ -82,9 +82,9 @@ public partial class CreateEmployerDialog : ComponentBase
         _employerId = int.Parse(await response.Content.ReadAsStringAsync());
 
         if (SchemeId != null)
-            await CreateEmployerSchemeAsync(_employerId);
+            return await CreateEmployerSchemeAsync(_employerId);
         else if (EmployerId != null)
-            await CreateRelatedEmployerAsync(_employerId);
+            return await CreateRelatedEmployerAsync(_employerId);
 
         return true;
     }
