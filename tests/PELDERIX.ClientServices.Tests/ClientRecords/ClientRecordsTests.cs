@@ -120,6 +120,10 @@ public class ClientRecordsTests : AppTestContext
         dialogs.Find("input").Change("ann+board");
 
         dialogs.WaitForAssertion(() => Assert.Equal(["Ann Smith"], dialogs.FindAll(".mud-drop-item .flex-grow-1").Select(e => e.TextContent)));
+        dialogs.Find("input").Change("nobody");
+        dialogs.WaitForAssertion(() => Assert.Empty(dialogs.FindAll(".mud-drop-item")));
+        dialogs.Find("input").Change("");
+        dialogs.WaitForAssertion(() => Assert.Equal(2, dialogs.FindAll(".mud-drop-item").Count));
     }
 
     [Fact]

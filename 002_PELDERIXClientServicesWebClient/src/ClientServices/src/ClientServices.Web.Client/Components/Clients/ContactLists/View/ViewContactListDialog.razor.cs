@@ -219,7 +219,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.Vie
                 RenderRecipientTypeZone(builder, recipientType);
             }
 
-            if (HasMembersOfSelectedType())
+            if (HasMembersOfSelectedType() || !string.IsNullOrEmpty(_contactNameSearch))
             {
                 builder.OpenComponent<MudItem>(10);
                 builder.AddComponentParameter(11, "xs", 12);
