@@ -166,6 +166,32 @@ public class ClientSchemeEmployerTests : AppTestContext
     }
 
     [Fact]
+    public async Task A_list_unticked_after_select_all_keeps_the_trustee()
+    {
+        await SignInAsync("edit.own@company.example");
+        var (dialogs, client, _) = SchemeDialog("Trustees");
+        var ann = Contact("Ann", "Archer");
+        var board = Row("ContactLists", ("clientId", client.Num("id")), ("name", "Board"));
+        var invoices = Row("ContactLists", ("clientId", client.Num("id")), ("name", "Invoices"));
+        Click(dialogs, "Add");
+        dialogs.WaitForAssertion(() => Click(dialogs, "Add", "Ann"));
+        dialogs.WaitForAssertion(() => Click(dialogs, "Add", "Board"));
+        dialogs.WaitForAssertion(() => Assert.Contains("Ann Archer", Dialog(dialogs, "Trustees").TextContent));
+        Row("ContactListMembers", ("contactListId", invoices.Num("id")), ("contactId", ann.Num("id")), ("emailRecipientTypeId", 1));
+
+        Click(dialogs, "Remove", "Ann Archer");
+        dialogs.WaitForAssertion(() => Click(dialogs, "Yes"));
+        IElement Box(string list) => dialogs.FindAll("tr").Last(tr => tr.TextContent.Contains(list)).QuerySelector("input[type=checkbox]")!;
+        dialogs.WaitForAssertion(() => Act(dialogs, () => Box("Board").Change(true)));
+        Act(dialogs, () => dialogs.FindAll("th input[type=checkbox]").Last().Change(true));
+        Act(dialogs, () => Box("Board").Change(false));
+        Click(dialogs, "Delete");
+        dialogs.WaitForAssertion(() => Click(dialogs, "Yes"));
+
+        dialogs.WaitForAssertion(() => Assert.Equal(board.Num("id"), Assert.Single(Store.Table("ContactListMembers")).Num("contactListId")));
+    }
+
+    [Fact]
     public async Task A_new_contact_made_trustee_shows_in_the_trustees()
     {
         await SignInAsync("edit.own@company.example");

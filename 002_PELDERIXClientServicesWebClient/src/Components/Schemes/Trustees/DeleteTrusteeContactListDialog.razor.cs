@@ -80,7 +80,10 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Schemes.Trustees
             response.ToDelete = isChecked;
             if (isChecked)
             {
-                ContactListIds.Add(response.Id);
+                if (!ContactListIds.Contains(response.Id))
+                {
+                    ContactListIds.Add(response.Id);
+                }
 
                 if (!_selectedContactLists.Contains(response))
                 {
