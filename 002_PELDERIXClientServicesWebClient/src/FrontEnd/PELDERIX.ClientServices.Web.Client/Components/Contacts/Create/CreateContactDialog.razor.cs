@@ -98,14 +98,14 @@ public partial class CreateContactDialog
 
         if (SchemeId.HasValue)
         {
-            await CreateTrusteeFromNewContactAsync(_contactId);
+            if (!await CreateTrusteeFromNewContactAsync(_contactId)) return false;
 
             await ReloadTable.InvokeAsync();
         }
 
         if (EmployerId.HasValue)
         {
-            await CreateEmployerContactFromNewContactAsync(_contactId);
+            if (!await CreateEmployerContactFromNewContactAsync(_contactId)) return false;
 
             await ReloadTable.InvokeAsync();
         }
