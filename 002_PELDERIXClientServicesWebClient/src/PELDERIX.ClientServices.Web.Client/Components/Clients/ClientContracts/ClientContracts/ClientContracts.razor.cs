@@ -118,6 +118,9 @@ public partial class ClientContracts
         IDialogReference? dialog = await DialogService.ShowAsync<AddContractDialog>("", new DialogOptions { CloseOnEscapeKey = false, BackdropClick = false, CloseButton = true, MaxWidth = MaxWidth.Small, FullWidth = true });
 
         DialogResult? result = await dialog.Result;
+
+        if (result is not null && !result.Canceled && _table is not null)
+            await _table.UpdateTable();
     }
     
     async Task UpdateContractServices(GetClientContracts.ClientContract contract)
