@@ -5,7 +5,7 @@ namespace PELDERIX.ClientServices.Web.Client.HttpClients
         public AuthClient(HttpClient httpClient)
             : base(httpClient)
         {
-
+            HttpClient = httpClient;
         }
 
         public HttpClient HttpClient { get; }
