@@ -61,6 +61,23 @@ public class EmployerTests : AppTestContext
     }
 
     [Fact]
+    public async Task A_sector_first_met_on_the_next_page_is_offered()
+    {
+        await SignInAsync("edit.own@company.example");
+        for (var i = 10; i < 35; i++) Employer($"Bakery {i}", Client, Bread, 3);
+        Employer("Zeta Soft", Client, Software, 10);
+        var page = Render<EmployersPage>();
+        page.WaitForAssertion(() => Assert.Contains("1-25 of 26", page.Markup));
+
+        page.Find("button[aria-label='Next page']").Click();
+        page.WaitForAssertion(() => Assert.Contains("Zeta Soft", page.Markup));
+        var sector = page.FindComponents<FASelect<int>>().Single(s => s.Instance.Label == "Sector");
+        sector.Find(".mud-input-control").Click();
+
+        sector.WaitForAssertion(() => Assert.Contains(10, sector.FindComponents<MudSelectItem<int>>().Select(item => item.Instance.Value)));
+    }
+
+    [Fact]
     public async Task An_employer_is_created_and_its_page_shows_it()
     {
         await SignInAsync("edit.own@company.example");

@@ -278,7 +278,7 @@ public class Employers : ComponentBase
 
     private void SetAvailableSectors(ViewAllEmployers.Response response)
     {
-        if (!_availableSectors.Any())
+        if (response.Employers.Any())
         {
             var availableSectorIdsFromListOfEmployers = response.Employers
                 .Where(x => x.SubSector != null)
@@ -287,7 +287,7 @@ public class Employers : ComponentBase
                 .ToList();
 
             _availableSectors = Enumeration.GetAll<Sector>()
-                .Where(x => availableSectorIdsFromListOfEmployers.Contains(x.Value))
+                .Where(x => availableSectorIdsFromListOfEmployers.Contains(x.Value) || _availableSectors.Any(s => s.Value == x.Value))
                 .ToList();
         }
     }
