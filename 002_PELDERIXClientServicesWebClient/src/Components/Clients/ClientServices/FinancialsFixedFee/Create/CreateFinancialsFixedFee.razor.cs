@@ -77,10 +77,10 @@ public class CreateFinancialsFixedFee : ComponentBase
 
     private async Task<bool> RunValidationAndCreateItemAsync()
     {
-        HttpResponseMessage val = await _authClient.PostAsJsonAsync("api/FinancialsFixedFee/Create/V1", _model);
-        if (val.StatusCode == HttpStatusCode.BadRequest)
+        HttpResponseMessage response = await _authClient.PostAsJsonAsync("api/FinancialsFixedFee/Create/V1", _model);
+        if (response.StatusCode == HttpStatusCode.BadRequest)
         {
-            _validationErrors = await HttpResponseMessageExtensions.GetValidationErrorsAsync(val, _editContext, _model);
+            _validationErrors = await HttpResponseMessageExtensions.GetValidationErrorsAsync(response, _editContext, _model);
             _editContext.NotifyValidationStateChanged();
             return false;
         }
@@ -89,12 +89,12 @@ public class CreateFinancialsFixedFee : ComponentBase
 
     private async Task SubmitAsync()
     {
-        bool flag = _editContext.Validate();
-        if (flag)
+        bool isValid = _editContext.Validate();
+        if (isValid)
         {
-            flag = await RunValidationAndCreateItemAsync();
+            isValid = await RunValidationAndCreateItemAsync();
         }
-        if (flag)
+        if (isValid)
         {
             _snackbar.Add("Financials fixed fee successfully added.", Severity.Success, null, "");
             await FinancialsFixedFeeAdded.InvokeAsync();

@@ -53,11 +53,10 @@ public class EditFinancialsFixedFee : ComponentBase
         _editContext.OnValidationRequested += new EventHandler<ValidationRequestedEventArgs>(ValidateAllAsync);
         _editContext.OnFieldChanged += new EventHandler<FieldChangedEventArgs>(ValidateTheCurrentFieldAsync);
         _validationErrors = new ValidationMessageStore(_editContext);
-        HttpResponseMessage val = await _authClient.GetAsync($"api/FinancialsFixedFee/Edit/v1?fixedFeeId={FixedFeeId}&clientId={ClientId}");
-        if (val.IsSuccessStatusCode)
+        HttpResponseMessage response = await _authClient.GetAsync($"api/FinancialsFixedFee/Edit/v1?fixedFeeId={FixedFeeId}&clientId={ClientId}");
+        if (response.IsSuccessStatusCode)
         {
-            Model.EditFinancialsFixedFee.Request val2 = await val.Content.ReadFromJsonAsync<Model.EditFinancialsFixedFee.Request>();
-            _model = val2;
+            _model = await response.Content.ReadFromJsonAsync<Model.EditFinancialsFixedFee.Request>();
         }
     }
 
@@ -81,10 +80,10 @@ public class EditFinancialsFixedFee : ComponentBase
 
     private async Task<bool> RunValidationAndCreateItemAsync()
     {
-        HttpResponseMessage val = await _authClient.PostAsJsonAsync("api/FinancialsFixedFee/Edit/v1", _model);
-        if (val.StatusCode == HttpStatusCode.BadRequest)
+        HttpResponseMessage response = await _authClient.PostAsJsonAsync("api/FinancialsFixedFee/Edit/v1", _model);
+        if (response.StatusCode == HttpStatusCode.BadRequest)
         {
-            _validationErrors = await HttpResponseMessageExtensions.GetValidationErrorsAsync(val, _editContext, _model);
+            _validationErrors = await HttpResponseMessageExtensions.GetValidationErrorsAsync(response, _editContext, _model);
             _editContext.NotifyValidationStateChanged();
             return false;
         }
@@ -93,12 +92,12 @@ public class EditFinancialsFixedFee : ComponentBase
 
     private async Task SubmitAsync()
     {
-        bool flag = _editContext.Validate();
-        if (flag)
+        bool isValid = _editContext.Validate();
+        if (isValid)
         {
-            flag = await RunValidationAndCreateItemAsync();
+            isValid = await RunValidationAndCreateItemAsync();
         }
-        if (flag)
+        if (isValid)
         {
             _snackbar.Add("Financials fixed fee successfully updated.", MudBlazor.Severity.Success, null, "");
             await FinancialsFixedFeeUpdated.InvokeAsync();
