@@ -145,7 +145,7 @@ public class Employers : ComponentBase
                 {
                     itemsBuilder.OpenComponent<MudSelectItem<int>>(3);
                     itemsBuilder.AddComponentParameter(4, "Value", item.Value);
-                    itemsBuilder.AddComponentParameter(5, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(0, (object)item)));
+                    itemsBuilder.AddComponentParameter(5, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(0, item)));
                     itemsBuilder.CloseComponent();
                 }
             }));
@@ -173,7 +173,7 @@ public class Employers : ComponentBase
                 {
                     itemsBuilder.OpenComponent<MudSelectItem<int>>(3);
                     itemsBuilder.AddComponentParameter(4, "Value", item.Value);
-                    itemsBuilder.AddComponentParameter(5, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(0, (object)item)));
+                    itemsBuilder.AddComponentParameter(5, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(0, item)));
                     itemsBuilder.CloseComponent();
                 }
             }));

@@ -104,7 +104,7 @@ namespace PELDERIX.ClientServices.Web.Client.Pages.Shared
                 builder.OpenComponent(0, typeof(FANavDropdown));
                 builder.AddAttribute(1, "Href", "/manage");
                 builder.AddAttribute(2, "Title", "Manage");
-                builder.AddAttribute(3, "DropdownLinks", (object)dropdownLinks);
+                builder.AddAttribute(3, "DropdownLinks", dropdownLinks);
                 builder.CloseComponent();
             };
         }

@@ -126,7 +126,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ClientSchemes.Co
                             {
                                 selectBuilder.OpenComponent<MudSelectItem<int>>(42);
                                 selectBuilder.AddComponentParameter(43, "Value", item.Value);
-                                selectBuilder.AddAttribute(44, "ChildContent", (RenderFragment)(optionBuilder => optionBuilder.AddContent(45, (object)item)));
+                                selectBuilder.AddAttribute(44, "ChildContent", (RenderFragment)(optionBuilder => optionBuilder.AddContent(45, item)));
                                 selectBuilder.CloseComponent();
                             }
                         }));

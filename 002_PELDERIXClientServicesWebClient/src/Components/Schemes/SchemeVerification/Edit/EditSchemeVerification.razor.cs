@@ -116,38 +116,38 @@ public class EditSchemeVerification : ComponentBase
                 __builder2.AddAttribute(5, "ChildContent", (RenderFragment)((__builder3) =>
                 {
                     __builder3.OpenComponent<MudItem>(6);
-                    __builder3.AddComponentParameter(7, "xs", (object)(12));
-                    __builder3.AddComponentParameter(8, "sm", (object)(6));
+                    __builder3.AddComponentParameter(7, "xs", 12);
+                    __builder3.AddComponentParameter(8, "sm", 6);
                     __builder3.AddAttribute(9, "ChildContent", (RenderFragment)((__builder4) =>
                     {
                         __builder4.OpenComponent<FADatePicker>(10);
-                        __builder4.AddComponentParameter(11, "PickerVariant", (object)(PickerVariant.Dialog));
-                        __builder4.AddComponentParameter(12, "StyleVariant", (object)(PELDERIX.Components.Utilities.FAVariant.Primary));
-                        __builder4.AddComponentParameter(13, "For", (object)(System.Linq.Expressions.Expression<System.Func<System.Nullable<System.DateTime>>>)(() => _model.DateLastVerified));
-                        __builder4.AddComponentParameter(14, "Label", (object)("Date last verified"));
-                        __builder4.AddComponentParameter(15, "Date", (object)(_model.DateLastVerified));
-                        __builder4.AddComponentParameter(16, "DateChanged", (object)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.Nullable<System.DateTime>>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => _model.DateLastVerified = __value, _model.DateLastVerified))));
+                        __builder4.AddComponentParameter(11, "PickerVariant", PickerVariant.Dialog);
+                        __builder4.AddComponentParameter(12, "StyleVariant", PELDERIX.Components.Utilities.FAVariant.Primary);
+                        __builder4.AddComponentParameter(13, "For", (System.Linq.Expressions.Expression<System.Func<System.Nullable<System.DateTime>>>)(() => _model.DateLastVerified));
+                        __builder4.AddComponentParameter(14, "Label", "Date last verified");
+                        __builder4.AddComponentParameter(15, "Date", _model.DateLastVerified);
+                        __builder4.AddComponentParameter(16, "DateChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.Nullable<System.DateTime>>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => _model.DateLastVerified = __value, _model.DateLastVerified)));
                         __builder4.CloseComponent();
                     }
                     ));
                     __builder3.CloseComponent();
                     __builder3.AddMarkupContent(17, "\r\n                ");
                     __builder3.OpenComponent<MudItem>(18);
-                    __builder3.AddComponentParameter(19, "xs", (object)(12));
-                    __builder3.AddComponentParameter(20, "sm", (object)(6));
+                    __builder3.AddComponentParameter(19, "xs", 12);
+                    __builder3.AddComponentParameter(20, "sm", 6);
                     __builder3.AddAttribute(21, "ChildContent", (RenderFragment)((__builder4) =>
                     {
                         __builder4.OpenComponent<FASelect<int>>(22);
-                        __builder4.AddComponentParameter(23, "StyleVariant", (object)(PELDERIX.Components.Utilities.FAVariant.Primary));
-                        __builder4.AddComponentParameter(24, "For", (object)(System.Linq.Expressions.Expression<System.Func<int>>)(() => _model.PrimaryMeansOfVerificationId));
-                        __builder4.AddComponentParameter(25, "Label", (object)("Primary means of verification"));
-                        __builder4.AddComponentParameter(26, "Value", (object)(_model.PrimaryMeansOfVerificationId));
-                        __builder4.AddComponentParameter(27, "ValueChanged", (object)(EventCallback.Factory.Create<int>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => _model.PrimaryMeansOfVerificationId = __value, _model.PrimaryMeansOfVerificationId))));
+                        __builder4.AddComponentParameter(23, "StyleVariant", PELDERIX.Components.Utilities.FAVariant.Primary);
+                        __builder4.AddComponentParameter(24, "For", (System.Linq.Expressions.Expression<System.Func<int>>)(() => _model.PrimaryMeansOfVerificationId));
+                        __builder4.AddComponentParameter(25, "Label", "Primary means of verification");
+                        __builder4.AddComponentParameter(26, "Value", _model.PrimaryMeansOfVerificationId);
+                        __builder4.AddComponentParameter(27, "ValueChanged", EventCallback.Factory.Create<int>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => _model.PrimaryMeansOfVerificationId = __value, _model.PrimaryMeansOfVerificationId)));
                         __builder4.AddAttribute(28, "ChildContent", (RenderFragment)((__builder5) =>
                         {
                             __builder5.OpenComponent<MudSelectItem<int>>(29);
-                            __builder5.AddComponentParameter(30, "Value", (object)(0));
-                            __builder5.AddComponentParameter(31, "Disabled", (object)(true));
+                            __builder5.AddComponentParameter(30, "Value", 0);
+                            __builder5.AddComponentParameter(31, "Disabled", true);
                             __builder5.AddAttribute(32, "ChildContent", (RenderFragment)((__builder6) =>
                             {
                                 __builder6.AddContent(33, "Please select");
@@ -157,7 +157,7 @@ public class EditSchemeVerification : ComponentBase
                             foreach (var item in Enumeration.GetAll<PrimaryMeansOfVerification>())
                             {
                                 __builder5.OpenComponent<MudSelectItem<int>>(34);
-                                __builder5.AddComponentParameter(35, "Value", (object)(item.Value));
+                                __builder5.AddComponentParameter(35, "Value", item.Value);
                                 __builder5.AddAttribute(36, "ChildContent", (RenderFragment)((__builder6) =>
                                 {
                                     __builder6.AddContent(37, item);
@@ -173,59 +173,59 @@ public class EditSchemeVerification : ComponentBase
                     __builder3.CloseComponent();
                     __builder3.AddMarkupContent(38, "\r\n                ");
                     __builder3.OpenComponent<MudItem>(39);
-                    __builder3.AddComponentParameter(40, "xs", (object)(12));
-                    __builder3.AddComponentParameter(41, "sm", (object)(6));
+                    __builder3.AddComponentParameter(40, "xs", 12);
+                    __builder3.AddComponentParameter(41, "sm", 6);
                     __builder3.AddAttribute(42, "ChildContent", (RenderFragment)((__builder4) =>
                     {
                         __builder4.OpenComponent<FATextField<string>>(43);
-                        __builder4.AddComponentParameter(44, "StyleVariant", (object)(PELDERIX.Components.Utilities.FAVariant.Primary));
-                        __builder4.AddComponentParameter(45, "For", (object)(System.Linq.Expressions.Expression<System.Func<string>>)(() => _model.VerificationNotes));
-                        __builder4.AddComponentParameter(46, "Label", (object)("Verification notes (Optional)"));
-                        __builder4.AddComponentParameter(47, "Value", (object)(_model.VerificationNotes));
-                        __builder4.AddComponentParameter(48, "ValueChanged", (object)(EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => _model.VerificationNotes = __value, _model.VerificationNotes))));
+                        __builder4.AddComponentParameter(44, "StyleVariant", PELDERIX.Components.Utilities.FAVariant.Primary);
+                        __builder4.AddComponentParameter(45, "For", (System.Linq.Expressions.Expression<System.Func<string>>)(() => _model.VerificationNotes));
+                        __builder4.AddComponentParameter(46, "Label", "Verification notes (Optional)");
+                        __builder4.AddComponentParameter(47, "Value", _model.VerificationNotes);
+                        __builder4.AddComponentParameter(48, "ValueChanged", EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => _model.VerificationNotes = __value, _model.VerificationNotes)));
                         __builder4.CloseComponent();
                     }
                     ));
                     __builder3.CloseComponent();
                     __builder3.AddMarkupContent(49, "\r\n                ");
                     __builder3.OpenComponent<MudItem>(50);
-                    __builder3.AddComponentParameter(51, "xs", (object)(12));
-                    __builder3.AddComponentParameter(52, "sm", (object)(6));
+                    __builder3.AddComponentParameter(51, "xs", 12);
+                    __builder3.AddComponentParameter(52, "sm", 6);
                     __builder3.AddAttribute(53, "ChildContent", (RenderFragment)((__builder4) =>
                     {
                         __builder4.OpenComponent<ValidationMessage<string>>(54);
-                        __builder4.AddComponentParameter(55, "For", (object)(System.Linq.Expressions.Expression<System.Func<string>>)(() => _model.Name));
+                        __builder4.AddComponentParameter(55, "For", (System.Linq.Expressions.Expression<System.Func<string>>)(() => _model.Name));
                         __builder4.CloseComponent();
                         __builder4.AddMarkupContent(56, "\r\n                    ");
                         __builder4.OpenComponent<ValidationMessage<int>>(57);
-                        __builder4.AddComponentParameter(58, "For", (object)(System.Linq.Expressions.Expression<System.Func<int>>)(() => _model.SchemeTypeId));
+                        __builder4.AddComponentParameter(58, "For", (System.Linq.Expressions.Expression<System.Func<int>>)(() => _model.SchemeTypeId));
                         __builder4.CloseComponent();
                         __builder4.AddMarkupContent(59, "\r\n                    ");
                         __builder4.OpenComponent<ValidationMessage<int>>(60);
-                        __builder4.AddComponentParameter(61, "For", (object)(System.Linq.Expressions.Expression<System.Func<int>>)(() => _model.PSRNumber));
+                        __builder4.AddComponentParameter(61, "For", (System.Linq.Expressions.Expression<System.Func<int>>)(() => _model.PSRNumber));
                         __builder4.CloseComponent();
                     }
                     ));
                     __builder3.CloseComponent();
                     __builder3.AddMarkupContent(62, "\r\n                ");
                     __builder3.OpenComponent<MudItem>(63);
-                    __builder3.AddComponentParameter(64, "xs", (object)(12));
+                    __builder3.AddComponentParameter(64, "xs", 12);
                     __builder3.AddAttribute(65, "ChildContent", (RenderFragment)((__builder4) =>
                     {
                         __builder4.OpenComponent<MudPaper>(66);
-                        __builder4.AddComponentParameter(67, "Class", (object)("d-flex justify-end flex-grow-1 gap-4"));
-                        __builder4.AddComponentParameter(68, "Elevation", (object)(0));
+                        __builder4.AddComponentParameter(67, "Class", "d-flex justify-end flex-grow-1 gap-4");
+                        __builder4.AddComponentParameter(68, "Elevation", 0);
                         __builder4.AddAttribute(69, "ChildContent", (RenderFragment)((__builder5) =>
                         {
                             __builder5.OpenComponent<MudItem>(70);
-                            __builder5.AddComponentParameter(71, "xs", (object)(12));
-                            __builder5.AddComponentParameter(72, "md", (object)(3));
+                            __builder5.AddComponentParameter(71, "xs", 12);
+                            __builder5.AddComponentParameter(72, "md", 3);
                             __builder5.AddAttribute(73, "ChildContent", (RenderFragment)((__builder6) =>
                             {
                                 __builder6.OpenComponent<FAButton>(74);
-                                __builder6.AddComponentParameter(75, "Color", (object)(Color.Success));
-                                __builder6.AddComponentParameter(76, "StartIcon", (object)("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M3 17.25V21h3.75L17.81 9.94l-3.75-3.75L3 17.25zM20.71 7.04c.39-.39.39-1.02 0-1.41l-2.34-2.34c-.39-.39-1.02-.39-1.41 0l-1.83 1.83 3.75 3.75 1.83-1.83z\"/>"));
-                                __builder6.AddComponentParameter(77, "OnClick", (object)(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, SubmitAsync)));
+                                __builder6.AddComponentParameter(75, "Color", Color.Success);
+                                __builder6.AddComponentParameter(76, "StartIcon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M3 17.25V21h3.75L17.81 9.94l-3.75-3.75L3 17.25zM20.71 7.04c.39-.39.39-1.02 0-1.41l-2.34-2.34c-.39-.39-1.02-.39-1.41 0l-1.83 1.83 3.75 3.75 1.83-1.83z\"/>");
+                                __builder6.AddComponentParameter(77, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, SubmitAsync));
                                 __builder6.AddAttribute(78, "ChildContent", (RenderFragment)((__builder7) =>
                                 {
                                     __builder7.AddContent(79, "Update");
@@ -254,12 +254,12 @@ public class EditSchemeVerification : ComponentBase
             __builder.AddAttribute(81, "ChildContent", (RenderFragment)((__builder2) =>
             {
                 __builder2.OpenComponent<MudItem>(82);
-                __builder2.AddComponentParameter(83, "xs", (object)(12));
-                __builder2.AddComponentParameter(84, "md", (object)(6));
+                __builder2.AddComponentParameter(83, "xs", 12);
+                __builder2.AddComponentParameter(84, "md", 6);
                 __builder2.AddAttribute(85, "ChildContent", (RenderFragment)((__builder3) =>
                 {
                     __builder3.OpenComponent<MudText>(86);
-                    __builder3.AddComponentParameter(87, "Typo", (object)(Typo.body1));
+                    __builder3.AddComponentParameter(87, "Typo", Typo.body1);
                     __builder3.AddAttribute(88, "ChildContent", (RenderFragment)((__builder4) =>
                     {
                         __builder4.AddContent(89, "You are not authorised to access this resource.");
