@@ -1,5 +1,6 @@
 using PELDERIX.ClientServices.Web.Client.Components.Clients.View.Model.View;
 using PELDERIX.ClientServices.Web.Client.Components.Employers.View.Model.View;
+using PELDERIX.ClientServices.Web.Client.Enums;
 using PELDERIX.Components;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
@@ -33,7 +34,7 @@ public class ViewOtherDetails : ComponentBase
         {
             if (_model != null)
             {
-                if (_model.SourceId == 1)
+                if (_model.SourceId == Source.DIRECTCONTACT.Value)
                 {
                     card.OpenComponent<MudText>(0);
                     card.AddComponentParameter(1, "Typo", Typo.h6);

@@ -73,13 +73,11 @@ public partial class EmployerContactLists
             }
 
             _showTableLoading = false;
-            var tableData = new TableData<ViewContactList.Response>() { TotalItems = response.TotalCount, Items = response.ContactLists };
-            return tableData;
+            return new TableData<ViewContactList.Response>() { TotalItems = response.TotalCount, Items = response.ContactLists };
         }
 
         _showTableLoading = false;
-        var emptyTableData = new TableData<ViewContactList.Response>() { TotalItems = 0, Items = Enumerable.Empty<ViewContactList.Response>() };
-        return emptyTableData;
+        return new TableData<ViewContactList.Response>() { TotalItems = 0, Items = Enumerable.Empty<ViewContactList.Response>() };
     }
 
     private async void ValidateAllAsync(object sender, ValidationRequestedEventArgs args)

@@ -18,8 +18,7 @@ public class ViewFinancialsActualYearEnd
                 {
                     return 0;
                 }
-                decimal rc = Revenue / WIP;
-                return rc;
+                return Revenue / WIP;
             } }
         public decimal ProfitMargin
         {
@@ -29,8 +28,7 @@ public class ViewFinancialsActualYearEnd
                 {
                     return 0;
                 }
-                decimal rc = Profit / Revenue;
-                return rc;
+                return Profit / Revenue;
             }
 
         }
