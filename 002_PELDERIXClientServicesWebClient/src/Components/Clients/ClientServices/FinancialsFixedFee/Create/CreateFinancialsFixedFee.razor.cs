@@ -53,8 +53,8 @@ public class CreateFinancialsFixedFee : ComponentBase
         _model = await _authClient.GetFromJsonAsync<CreateFinancialsFixedFeeModel.Request>($"api/FinancialsFixedFee/Create/V1?clientid={ClientId}");
         _model.ClientServiceId = ClientServiceId;
         _editContext = new EditContext(_model);
-        _editContext.OnValidationRequested += new EventHandler<ValidationRequestedEventArgs>(ValidateAllAsync);
-        _editContext.OnFieldChanged += new EventHandler<FieldChangedEventArgs>(ValidateTheCurrentFieldAsync);
+        _editContext.OnValidationRequested += ValidateAllAsync;
+        _editContext.OnFieldChanged += ValidateTheCurrentFieldAsync;
         _validationErrors = new ValidationMessageStore(_editContext);
     }
 
@@ -80,7 +80,7 @@ public class CreateFinancialsFixedFee : ComponentBase
         HttpResponseMessage response = await _authClient.PostAsJsonAsync("api/FinancialsFixedFee/Create/V1", _model);
         if (response.StatusCode == HttpStatusCode.BadRequest)
         {
-            _validationErrors = await HttpResponseMessageExtensions.GetValidationErrorsAsync(response, _editContext, _model);
+            _validationErrors = await response.GetValidationErrorsAsync(_editContext, _model);
             _editContext.NotifyValidationStateChanged();
             return false;
         }

@@ -50,8 +50,8 @@ public class EditFinancialsFixedFee : ComponentBase
     {
         _model = new Model.EditFinancialsFixedFee.Request();
         _editContext = new EditContext(_model);
-        _editContext.OnValidationRequested += new EventHandler<ValidationRequestedEventArgs>(ValidateAllAsync);
-        _editContext.OnFieldChanged += new EventHandler<FieldChangedEventArgs>(ValidateTheCurrentFieldAsync);
+        _editContext.OnValidationRequested += ValidateAllAsync;
+        _editContext.OnFieldChanged += ValidateTheCurrentFieldAsync;
         _validationErrors = new ValidationMessageStore(_editContext);
         HttpResponseMessage response = await _authClient.GetAsync($"api/FinancialsFixedFee/Edit/v1?fixedFeeId={FixedFeeId}&clientId={ClientId}");
         if (response.IsSuccessStatusCode)
@@ -83,7 +83,7 @@ public class EditFinancialsFixedFee : ComponentBase
         HttpResponseMessage response = await _authClient.PostAsJsonAsync("api/FinancialsFixedFee/Edit/v1", _model);
         if (response.StatusCode == HttpStatusCode.BadRequest)
         {
-            _validationErrors = await HttpResponseMessageExtensions.GetValidationErrorsAsync(response, _editContext, _model);
+            _validationErrors = await response.GetValidationErrorsAsync(_editContext, _model);
             _editContext.NotifyValidationStateChanged();
             return false;
         }
