@@ -138,26 +138,41 @@ public class ClientSchemeEmployerTests : AppTestContext
         return (dialogs, client, scheme);
     }
 
-    [Fact]
-    public async Task A_trustee_is_added_to_a_contact_list_and_then_removed_from_it()
+    /// <summary>
+    /// Ann added through the Trustees dialog as a trustee and to the client's Board list (the client also has Invoices),
+    /// and, if asked, put in Invoices too, then removed as a trustee, which goes on to ask which of her contact lists to leave.
+    /// </summary>
+    private async Task<(IRenderedComponent<MudDialogProvider> Dialogs, JsonObject Scheme, JsonObject Board)> TrusteeRemovedAsync(bool alsoInInvoices)
     {
         await SignInAsync("edit.own@company.example");
         var (dialogs, client, scheme) = SchemeDialog("Trustees");
-        Contact("Ann", "Archer");
+        var ann = Contact("Ann", "Archer");
         Contact("Bob", "Baker");
         var board = Row("ContactLists", ("clientId", client.Num("id")), ("name", "Board"));
-        Row("ContactLists", ("clientId", client.Num("id")), ("name", "Invoices"));
+        var invoices = Row("ContactLists", ("clientId", client.Num("id")), ("name", "Invoices"));
 
         Click(dialogs, "Add");
         dialogs.WaitForAssertion(() => Click(dialogs, "Add", "Ann"));
         dialogs.WaitForAssertion(() => Click(dialogs, "Add", "Board"));
         dialogs.WaitForAssertion(() => Assert.Equal(board.Num("id"), Assert.Single(Store.Table("ContactListMembers")).Num("contactListId")));
         dialogs.WaitForAssertion(() => Assert.Contains("Ann Archer", Dialog(dialogs, "Trustees").TextContent));
+        if (alsoInInvoices) Row("ContactListMembers", ("contactListId", invoices.Num("id")), ("contactId", ann.Num("id")), ("emailRecipientTypeId", 1));
 
         Click(dialogs, "Remove", "Ann Archer");
         dialogs.WaitForAssertion(() => Click(dialogs, "Yes"));
+        return (dialogs, scheme, board);
+    }
+
+    private static IElement ListBox(IRenderedComponent<MudDialogProvider> dialogs, string list) =>
+        dialogs.FindAll("tr").Last(tr => tr.TextContent.Contains(list)).QuerySelector("input[type=checkbox]")!;
+
+    [Fact]
+    public async Task A_trustee_is_added_to_a_contact_list_and_then_removed_from_it()
+    {
+        var (dialogs, scheme, _) = await TrusteeRemovedAsync(alsoInInvoices: false);
+
         dialogs.WaitForAssertion(() => Assert.Contains("Remove trustee from contact lists?", dialogs.Markup));
-        dialogs.WaitForAssertion(() => Act(dialogs, () => dialogs.FindAll("tr").Last(tr => tr.TextContent.Contains("Board")).QuerySelector("input[type=checkbox]")!.Change(true)));
+        dialogs.WaitForAssertion(() => Act(dialogs, () => ListBox(dialogs, "Board").Change(true)));
         dialogs.WaitForAssertion(() => Click(dialogs, "Delete"));
         dialogs.WaitForAssertion(() => Click(dialogs, "Yes"));
 
@@ -168,23 +183,11 @@ public class ClientSchemeEmployerTests : AppTestContext
     [Fact]
     public async Task A_list_unticked_after_select_all_keeps_the_trustee()
     {
-        await SignInAsync("edit.own@company.example");
-        var (dialogs, client, _) = SchemeDialog("Trustees");
-        var ann = Contact("Ann", "Archer");
-        var board = Row("ContactLists", ("clientId", client.Num("id")), ("name", "Board"));
-        var invoices = Row("ContactLists", ("clientId", client.Num("id")), ("name", "Invoices"));
-        Click(dialogs, "Add");
-        dialogs.WaitForAssertion(() => Click(dialogs, "Add", "Ann"));
-        dialogs.WaitForAssertion(() => Click(dialogs, "Add", "Board"));
-        dialogs.WaitForAssertion(() => Assert.Contains("Ann Archer", Dialog(dialogs, "Trustees").TextContent));
-        Row("ContactListMembers", ("contactListId", invoices.Num("id")), ("contactId", ann.Num("id")), ("emailRecipientTypeId", 1));
+        var (dialogs, _, board) = await TrusteeRemovedAsync(alsoInInvoices: true);
 
-        Click(dialogs, "Remove", "Ann Archer");
-        dialogs.WaitForAssertion(() => Click(dialogs, "Yes"));
-        IElement Box(string list) => dialogs.FindAll("tr").Last(tr => tr.TextContent.Contains(list)).QuerySelector("input[type=checkbox]")!;
-        dialogs.WaitForAssertion(() => Act(dialogs, () => Box("Board").Change(true)));
+        dialogs.WaitForAssertion(() => Act(dialogs, () => ListBox(dialogs, "Board").Change(true)));
         Act(dialogs, () => dialogs.FindAll("th input[type=checkbox]").Last().Change(true));
-        Act(dialogs, () => Box("Board").Change(false));
+        Act(dialogs, () => ListBox(dialogs, "Board").Change(false));
         Click(dialogs, "Delete");
         dialogs.WaitForAssertion(() => Click(dialogs, "Yes"));
 
