@@ -80,7 +80,7 @@ namespace PELDERIX.ClientServices.Web.Client.Components.Clients.ContactLists.Vie
         private void RefreshDropZoneContainer()
         {
             StateHasChanged();
-            _dropZoneContainer!.Refresh();
+            _dropZoneContainer?.Refresh();
         }
 
         private async Task ItemUpdatedAsync(MudItemDropInfo<ViewContactListMember.Response> dropItem)
